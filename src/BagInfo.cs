@@ -1,0 +1,8 @@
+
+namespace GalriVo.Inverse
+{
+	public class BagInfo
+	{
+		public int BagSlotSize { get; set; }
+	}
+}

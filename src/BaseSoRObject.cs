@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GalriVo.Inverse
+{
+	public class BaseSoRObject : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,8 @@
+
+namespace GalriVo.Inverse
+{
+	public class ErrorReturn
+	{
+		public int ErrorID { get; set; }
+	}
+}

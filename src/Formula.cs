@@ -1,0 +1,11 @@
+
+namespace GalriVo.Inverse
+{
+	public class Formula
+	{
+		public struct FormulaParameter
+		{
+			public float CasterCurrentCriticalDamageTimes;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+
+namespace GalriVo.Inverse
+{
+	public interface IPacketProcessable
+	{
+		int Priority { get; }
+		void Process(ServerRepliedPacketGroup packetGroup);
+	}
+}

@@ -1,0 +1,8 @@
+
+namespace GalriVo.Inverse
+{
+	public class MonsterInfo
+	{
+		public string SkeletonData { get; set; }
+	}
+}

@@ -1,0 +1,10 @@
+
+namespace GalriVo.Inverse
+{
+	public static class PathConfig
+	{
+		public static string GAMEPLAY_PREFABS_PATH;
+		public static string ATMOSPHERE_PREFABS_PATH;
+		public static string SPRITES_PATH;
+	}
+}

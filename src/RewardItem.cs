@@ -1,0 +1,10 @@
+
+namespace GalriVo.Inverse
+{
+	public class RewardItem
+	{
+		public int type;
+		public int id;
+		public int qty;
+	}
+}

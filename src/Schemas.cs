@@ -1,0 +1,51 @@
+using System;
+
+namespace GalriVo.Inverse.Packet
+{
+	public class PacketDataSchema
+	{
+		public uint PacketID;
+		public byte[] PacketData;
+	}
+}
+
+namespace GalriVo.Inverse
+{
+	public class ConsumptiveItemSchema
+	{
+		public int Type;
+		public int ID;
+		public int Qty;
+	}
+
+	public class TeamListSchema
+	{
+	}
+
+	public class StoreItemSchema
+	{
+		public int ID;
+		public int Status;
+	}
+
+	public class GachaTicketSchema
+	{
+		public int ID;
+		public int Qty;
+	}
+
+	public class ItemSchema
+	{
+		public int ItemType;
+		public int ItemID;
+		public uint Count;
+	}
+
+	public class ModifyEventLevelStatusSchema
+	{
+	}
+
+	public class GachaSchema
+	{
+	}
+}

@@ -1,0 +1,7 @@
+
+namespace GalriVo.Inverse
+{
+	public class UIPageSystem
+	{
+	}
+}
