@@ -1,10 +1,33 @@
 using System;
+using Newtonsoft.Json;
+using UnityEngine;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// The game's content, read from Resources/Content on first use.
+	/// </summary>
 	public class ContentManager
 	{
-		public static ContentManager Instance { get; set; }
+		private static ContentManager m_Instance;
+		public static ContentManager Instance
+		{
+			get
+			{
+				if (m_Instance == null)
+				{
+					m_Instance = new ContentManager();
+				}
+				return m_Instance;
+			}
+		}
+
+		public static T LoadContent<T>(string name)
+		{
+			TextAsset asset = Resources.Load<TextAsset>("Content/" + name);
+			return asset == null ? default(T) : JsonConvert.DeserializeObject<T>(asset.text);
+		}
+
 		public int GetIDFromSpineName(string spineName)
 		{
 			throw new NotImplementedException();
@@ -17,21 +40,36 @@ namespace GalriVo.Inverse
 		{
 			throw new NotImplementedException();
 		}
+
+		private StoreContent m_StoreContent;
 		public StoreContent GetStoreContent()
 		{
-			throw new NotImplementedException();
+			if (m_StoreContent == null)
+			{
+				m_StoreContent = LoadContent<StoreContent>("Store");
+			}
+			return m_StoreContent;
 		}
+
 		public StoreContent.StoreItem GetStoreItem(int storeItemID)
 		{
-			throw new NotImplementedException();
+			int index = GetStoreItemIndex(storeItemID);
+			return index < 0 ? null : GetStoreContent().storeItemList[index];
 		}
+
+		/// <summary>
+		/// The item's place in the store content, or -1 when the content lacks it.
+		/// </summary>
 		public int GetStoreItemIndex(int storeItemID)
 		{
-			throw new NotImplementedException();
+			StoreContent content = GetStoreContent();
+			return content == null ? -1 : content.storeItemList.FindIndex(each => each.id == storeItemID);
 		}
+
 		public StoreContent.SaleArea GetSaleAreaByStoreItemID(int storeItemID)
 		{
-			throw new NotImplementedException();
+			StoreContent.StoreItem item = GetStoreItem(storeItemID);
+			return item == null ? null : GetStoreContent().saleAreaList.Find(each => each.id == item.saleAreaId);
 		}
 	}
 }

@@ -2,6 +2,9 @@ using System.Collections.Generic;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// The store's content: sale areas, the items sold in them and the default costs.
+	/// </summary>
 	public class StoreContent
 	{
 		public class SaleArea
@@ -20,11 +23,16 @@ namespace GalriVo.Inverse
 		{
 			public int type;
 			public int id;
+			public int qty;
 		}
 
 		public class StoreItem
 		{
+			public int id;
+			public int saleAreaId;
+			public string name;
 			public byte costType;
+			public int price;
 			public StoreContent.CostProduct costProduct;
 			public List<StoreContent.ItemContent> items;
 		}
@@ -35,5 +43,6 @@ namespace GalriVo.Inverse
 		public int linkToGold;
 		public int linkToCrystal;
 		public List<StoreContent.SaleArea> saleAreaList;
+		public List<StoreContent.StoreItem> storeItemList;
 	}
 }

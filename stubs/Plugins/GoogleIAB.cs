@@ -1,0 +1,173 @@
+// Stand-in for the Google Play in-app billing plug-in (GoogleIAB, GoogleIABManager): not the
+// vendor's code; nothing is ever paid. Answers come as the manager's events on a later frame:
+// billing is supported, queries list the asked SKUs by id only, purchases fail "unpaid", and only
+// purchases a test adds are owned.
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
+
+public class GooglePurchase
+{
+	internal GooglePurchase(string productId, string orderId)
+	{
+		this.productId = productId;
+		this.orderId = orderId;
+		purchaseToken = "token." + orderId;
+		originalJson = JsonConvert.SerializeObject(new Dictionary<string, object>
+		{
+			{ "orderId", orderId }, { "productId", productId }, { "purchaseState", 0 }, { "purchaseToken", purchaseToken },
+		});
+	}
+
+	public string orderId { get; private set; }
+	public string productId { get; private set; }
+	public string purchaseToken { get; private set; }
+	public string originalJson { get; private set; }
+}
+
+public class GoogleSkuInfo
+{
+	internal GoogleSkuInfo(string productId)
+	{
+		this.productId = productId;
+		title = price = description = string.Empty;
+	}
+
+	public string title { get; private set; }
+	public string price { get; private set; }
+	public string description { get; private set; }
+	public string productId { get; private set; }
+	public long priceAmountMicros { get; private set; }
+}
+
+public class GoogleIABManager
+{
+	public static event Action billingSupportedEvent;
+	public static event Action<string> billingNotSupportedEvent;
+	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
+	public static event Action<string> queryInventoryFailedEvent;
+	public static event Action<string, string> purchaseCompleteAwaitingVerificationEvent;
+	public static event Action<GooglePurchase> purchaseSucceededEvent;
+	public static event Action<string, int> purchaseFailedEvent;
+	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
+	public static event Action<string> consumePurchaseFailedEvent;
+
+	internal static void RaiseBillingSupported() { if (null != billingSupportedEvent) billingSupportedEvent(); }
+	internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { if (null != queryInventorySucceededEvent) queryInventorySucceededEvent(purchases, skus); }
+	internal static void RaisePurchaseFailed(string error, int code) { if (null != purchaseFailedEvent) purchaseFailedEvent(error, code); }
+	internal static void RaiseConsumeSucceeded(GooglePurchase purchase) { if (null != consumePurchaseSucceededEvent) consumePurchaseSucceededEvent(purchase); }
+	internal static void RaiseConsumeFailed(string error) { if (null != consumePurchaseFailedEvent) consumePurchaseFailedEvent(error); }
+
+	// Never raised: there is no Play Store behind the stand-in. Kept so the events are "used".
+	internal static void Unused()
+	{
+		billingNotSupportedEvent?.Invoke(null);
+		queryInventoryFailedEvent?.Invoke(null);
+		purchaseCompleteAwaitingVerificationEvent?.Invoke(null, null);
+		purchaseSucceededEvent?.Invoke(null);
+	}
+}
+
+public static class GoogleIAB
+{
+	/// <summary>The response code of a purchase that fails unpaid (Play's "error").</summary>
+	public const int UnpaidResponseCode = 6;
+
+	private static readonly Queue<Action> m_Pending = new Queue<Action>();
+	private static readonly List<GooglePurchase> m_Owned = new List<GooglePurchase>();
+	private static GoogleIABDriver m_Driver;
+
+	static GoogleIAB()
+	{
+		EngineLoop.OnReset += Reset;
+	}
+
+	public static void init(string publicKey)
+	{
+		Post(GoogleIABManager.RaiseBillingSupported);
+	}
+
+	public static void queryInventory(string[] skus)
+	{
+		string[] asked = null == skus ? new string[0] : (string[])skus.Clone();
+		Post(() =>
+		{
+			List<GooglePurchase> purchases = m_Owned.FindAll(p => Array.IndexOf(asked, p.productId) >= 0);
+			List<GoogleSkuInfo> infos = new List<GoogleSkuInfo>();
+			foreach (string sku in asked)
+			{
+				infos.Add(new GoogleSkuInfo(sku));
+			}
+
+			GoogleIABManager.RaiseQueryInventorySucceeded(purchases, infos);
+		});
+	}
+
+	public static void purchaseProduct(string sku)
+	{
+		purchaseProduct(sku, string.Empty);
+	}
+
+	public static void purchaseProduct(string sku, string developerPayload)
+	{
+		Post(() => GoogleIABManager.RaisePurchaseFailed("unpaid", UnpaidResponseCode));
+	}
+
+	public static void consumeProduct(string sku)
+	{
+		Post(() =>
+		{
+			GooglePurchase purchase = m_Owned.Find(p => p.productId == sku);
+			if (null == purchase)
+			{
+				GoogleIABManager.RaiseConsumeFailed("Item not owned: " + sku);
+				return;
+			}
+
+			m_Owned.Remove(purchase);
+			GoogleIABManager.RaiseConsumeSucceeded(purchase);
+		});
+	}
+
+	/// <summary>Test hook: makes the SKU owned, as if bought earlier; queryInventory then lists it.</summary>
+	public static GooglePurchase AddOwnedPurchaseForTest(string sku, string orderId)
+	{
+		GooglePurchase purchase = new GooglePurchase(sku, orderId);
+		m_Owned.Add(purchase);
+		return purchase;
+	}
+
+	private static void Post(Action action)
+	{
+		m_Pending.Enqueue(action);
+		if (null == m_Driver)
+		{
+			m_Driver = new GameObject("[GoogleIAB]").AddComponent<GoogleIABDriver>();
+		}
+	}
+
+	// Runs the answers posted before this frame; those posted while running wait for the next one.
+	internal static void RunPending()
+	{
+		for (int count = m_Pending.Count; count > 0 && m_Pending.Count > 0; --count)
+		{
+			m_Pending.Dequeue()();
+		}
+	}
+
+	private static void Reset()
+	{
+		m_Pending.Clear();
+		m_Owned.Clear();
+		m_Driver = null;
+	}
+}
+
+internal class GoogleIABDriver : MonoBehaviour
+{
+	private void Update()
+	{
+		GoogleIAB.RunPending();
+	}
+}
