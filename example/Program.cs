@@ -14,6 +14,7 @@ namespace GalriVo.Inverse.Example
 		static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
 		{
 			{ "packets", PacketScene.Run },
+			{ "network", NetworkScene.Run },
 		};
 
 		public static int Main(string[] args)

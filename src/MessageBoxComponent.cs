@@ -1,8 +1,14 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// A message page: title, message, an optional content object under ContentRoot, and either
+	/// an OK button (prefab UI/OKPage) or Yes/No buttons with a price (prefab UI/YesNoPage). Each
+	/// button closes the page and then calls its handler.
+	/// </summary>
 	public class MessageBoxComponent : MonoBehaviour
 	{
 		public delegate void HandleOKEvent();
@@ -28,13 +34,94 @@ namespace GalriVo.Inverse
 			FRAME_TYPE_LARGER = 1,
 		}
 
+		public Text TitleText;
+		public Text MessageText;
+		public Text OKText;
+		public Text PriceText;
+		public GameObject GeneralFrame;
+		public GameObject LargerFrame;
+		public Transform ContentRoot;
+
+		public MessageAlertType AlertType { get; private set; }
+		public MessageButtonIconType ButtonIconType { get; private set; }
+
+		internal UIPageSystem PageSystem;
+		private GameObject m_ContentObject;
+		private HandleOKEvent m_OnOK;
+		private Action m_OnYes;
+		private Action m_OnNo;
+
+		internal void Setup(string title, string message, string contentName, MessageAlertType alertType)
+		{
+			TitleText.text = SSLocalization.Instance.GetString(title);
+			MessageText.text = SSLocalization.Instance.GetString(message);
+			AlertType = alertType;
+			GameObject prefab = string.IsNullOrEmpty(contentName) ? null : Resources.Load<GameObject>("UI/" + contentName);
+			if (null != prefab)
+			{
+				m_ContentObject = Instantiate(prefab);
+				m_ContentObject.transform.SetParent(ContentRoot, false);
+			}
+			SetFrameType(FrameType.FRAME_TYPE_GENERAL);
+		}
+
+		internal void SetOKButton(HandleOKEvent onOK, string okText)
+		{
+			m_OnOK = onOK;
+			OKText.text = SSLocalization.Instance.GetString(okText ?? "id_ok");
+		}
+
+		internal void SetYesNoButtons(Action onYes, Action onNo, string price, MessageButtonIconType buttonIconType)
+		{
+			m_OnYes = onYes;
+			m_OnNo = onNo;
+			PriceText.text = price;
+			ButtonIconType = buttonIconType;
+		}
+
 		public void SetFrameType(MessageBoxComponent.FrameType frameType)
 		{
-			throw new NotImplementedException();
+			GeneralFrame.SetActive(frameType == FrameType.FRAME_TYPE_GENERAL);
+			LargerFrame.SetActive(frameType == FrameType.FRAME_TYPE_LARGER);
 		}
+
 		public GameObject GetContentGameObject()
 		{
-			throw new NotImplementedException();
+			return m_ContentObject;
+		}
+
+		public void OnOK()
+		{
+			Close();
+			if (null != m_OnOK)
+			{
+				m_OnOK();
+			}
+		}
+
+		public void OnYes()
+		{
+			Close();
+			if (null != m_OnYes)
+			{
+				m_OnYes();
+			}
+		}
+
+		public void OnNo()
+		{
+			Close();
+			if (null != m_OnNo)
+			{
+				m_OnNo();
+			}
+		}
+
+		private void Close()
+		{
+			PageSystem.Pages.Remove(this);
+			Destroy(gameObject);
+			UIPopUpPageTask.OnPageClosed(this);
 		}
 	}
 }

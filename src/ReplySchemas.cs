@@ -21,14 +21,21 @@ namespace GalriVo.Inverse
 
 	public class ReplyEnterLevelSchema
 	{
+		public string ID;
 	}
 
 	public class ReplyUpdateStaminaSchema
 	{
+		public int Stamina;
+		public int MaxStamina;
 	}
 
 	public class ReplyBagSchema
 	{
+		public long Crystal;
+		public long Gold;
+		public int Capacity;
+		public int SlotSize;
 	}
 
 	public class ReplyBonusChestRewardSchema
@@ -77,6 +84,8 @@ namespace GalriVo.Inverse
 
 	public class ReplyBagCurrencySchema
 	{
+		public long Crystal;
+		public long Gold;
 	}
 
 	public class ReplyBagConsumptiveItemUpdateSchema
@@ -105,6 +114,7 @@ namespace GalriVo.Inverse
 
 	public class ReplyBagExpandSchema
 	{
+		public int Capacity;
 	}
 
 	public class ReplyBagCrystalSchema

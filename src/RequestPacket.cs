@@ -97,7 +97,7 @@ namespace GalriVo.Inverse
 	public class RequestPacketIgnorePatchVersion : RequestPacket
 	{
 		static UIPopUpPageTask m_Task; 
-		protected bool m_ShouldShowPopupMessageBox;
+		protected bool m_ShouldShowPopupMessageBox = true;
 		/// <summary>
 		/// Reports an error only when the error is neither of the two content-version errors. Those
 		/// two are swallowed, so the caller does not run its normal error handling.
@@ -212,7 +212,7 @@ namespace GalriVo.Inverse
 		
 		protected override byte[] GetPacketData ()
 		{
-			return base.GetPacketData ();
+			return Serializer.Serialize <RequestStaminaRecoverSchema> (m_Data);
 		}
 		
 		protected override uint GetPacketID ()

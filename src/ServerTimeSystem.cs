@@ -4,6 +4,12 @@ namespace GalriVo.Inverse
 {
 	public static class ServerTimeSystem
 	{
-		public static DateTime CurrentServerTime { get; set; }
+		/// <summary>
+		/// The server keeps UTC.
+		/// </summary>
+		public static DateTime CurrentServerTime
+		{
+			get { return DateTime.UtcNow; }
+		}
 	}
 }

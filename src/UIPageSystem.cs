@@ -1,7 +1,31 @@
+using System.Collections.Generic;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// One layer of pages (e.g. "Cover" above the rest), holding the pages open in it.
+	/// </summary>
 	public class UIPageSystem
 	{
+		public UIPageSystem(string name)
+		{
+			Name = name;
+			Pages = new List<MessageBoxComponent>();
+		}
+
+		public string Name { get; private set; }
+
+		/// <summary>
+		/// The open pages, oldest first.
+		/// </summary>
+		public List<MessageBoxComponent> Pages { get; private set; }
+
+		internal void Open(MessageBoxComponent page)
+		{
+			// Pages that a scene load destroyed are gone.
+			Pages.RemoveAll(each => null == each);
+			page.PageSystem = this;
+			Pages.Add(page);
+		}
 	}
 }

@@ -1,13 +1,97 @@
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// A page waiting its turn. Tasks run one at a time, the highest priority first (in the order
+	/// added among equals); a task runs its action, which opens its page on the task's page
+	/// system, and the next task runs when that page closes.
+	/// </summary>
 	public class UIPopUpPageTask
 	{
-		public UIPopUpPageTask(string pageName, string prefabName, UIPageSystem pageSystem, int priority, bool flag, Action<UIPopUpPageTask> onExecute) { }
+		private static List<UIPopUpPageTask> m_Queue = new List<UIPopUpPageTask>();
+
+		static UIPopUpPageTask()
+		{
+			EngineLoop.OnReset += () =>
+			{
+				m_Queue.Clear();
+				Current = null;
+			};
+		}
+
+		/// <summary>
+		/// The task whose page is being opened or shown.
+		/// </summary>
+		public static UIPopUpPageTask Current { get; private set; }
+
+		private Action<UIPopUpPageTask> m_OnExecute;
+		private bool m_CloseOtherPages;
+
+		/// <param name="closeOtherPages">The page is shown instead of the others open on its page system.</param>
+		public UIPopUpPageTask(string pageName, string prefabName, UIPageSystem pageSystem, int priority, bool closeOtherPages, Action<UIPopUpPageTask> onExecute)
+		{
+			PageName = pageName;
+			PrefabName = prefabName;
+			PageSystem = pageSystem;
+			Priority = priority;
+			m_CloseOtherPages = closeOtherPages;
+			m_OnExecute = onExecute;
+		}
+
+		public string PageName { get; private set; }
+		public string PrefabName { get; private set; }
+		public UIPageSystem PageSystem { get; private set; }
+		public int Priority { get; private set; }
+		public MessageBoxComponent Page { get; internal set; }
+
 		public static void AddTask(UIPopUpPageTask task)
 		{
-			throw new NotImplementedException();
+			int index = m_Queue.FindIndex(each => each.Priority < task.Priority);
+			m_Queue.Insert(index < 0 ? m_Queue.Count : index, task);
+			// A page that a scene load destroyed ends its task too.
+			if (null != Current && null == Current.Page)
+			{
+				Current = null;
+			}
+			RunNext();
+		}
+
+		internal static void OnPageClosed(MessageBoxComponent page)
+		{
+			if (null != Current && Current.Page == page)
+			{
+				Current = null;
+				RunNext();
+			}
+		}
+
+		private static void RunNext()
+		{
+			while (null == Current && m_Queue.Count > 0)
+			{
+				Current = m_Queue[0];
+				m_Queue.RemoveAt(0);
+				if (Current.m_CloseOtherPages)
+				{
+					foreach (MessageBoxComponent page in Current.PageSystem.Pages)
+					{
+						if (null != page)
+						{
+							UnityEngine.Object.Destroy(page.gameObject);
+						}
+					}
+					Current.PageSystem.Pages.Clear();
+				}
+				Current.m_OnExecute(Current);
+				// A task that opened no page is done.
+				if (null == Current.Page)
+				{
+					Current = null;
+				}
+			}
 		}
 	}
 }
