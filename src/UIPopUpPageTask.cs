@@ -28,16 +28,16 @@ namespace GalriVo.Inverse
 		public static UIPopUpPageTask Current { get; private set; }
 
 		private Action<UIPopUpPageTask> m_OnExecute;
-		private bool m_CloseOtherPages;
+		private bool m_IsUnique;
 
-		/// <param name="closeOtherPages">The page is shown instead of the others open on its page system.</param>
-		public UIPopUpPageTask(string pageName, string prefabName, UIPageSystem pageSystem, int priority, bool closeOtherPages, Action<UIPopUpPageTask> onExecute)
+		/// <param name="unique">The task is not added while one for the same page is waiting or shown.</param>
+		public UIPopUpPageTask(string pageName, string prefabName, UIPageSystem pageSystem, int priority, bool unique, Action<UIPopUpPageTask> onExecute)
 		{
 			PageName = pageName;
 			PrefabName = prefabName;
 			PageSystem = pageSystem;
 			Priority = priority;
-			m_CloseOtherPages = closeOtherPages;
+			m_IsUnique = unique;
 			m_OnExecute = onExecute;
 		}
 
@@ -49,13 +49,17 @@ namespace GalriVo.Inverse
 
 		public static void AddTask(UIPopUpPageTask task)
 		{
-			int index = m_Queue.FindIndex(each => each.Priority < task.Priority);
-			m_Queue.Insert(index < 0 ? m_Queue.Count : index, task);
 			// A page that a scene load destroyed ends its task too.
 			if (null != Current && null == Current.Page)
 			{
 				Current = null;
 			}
+			if (task.m_IsUnique && (m_Queue.Exists(each => each.PageName == task.PageName) || (null != Current && Current.PageName == task.PageName)))
+			{
+				return;
+			}
+			int index = m_Queue.FindIndex(each => each.Priority < task.Priority);
+			m_Queue.Insert(index < 0 ? m_Queue.Count : index, task);
 			RunNext();
 		}
 
@@ -74,17 +78,6 @@ namespace GalriVo.Inverse
 			{
 				Current = m_Queue[0];
 				m_Queue.RemoveAt(0);
-				if (Current.m_CloseOtherPages)
-				{
-					foreach (MessageBoxComponent page in Current.PageSystem.Pages)
-					{
-						if (null != page)
-						{
-							UnityEngine.Object.Destroy(page.gameObject);
-						}
-					}
-					Current.PageSystem.Pages.Clear();
-				}
 				Current.m_OnExecute(Current);
 				// A task that opened no page is done.
 				if (null == Current.Page)
