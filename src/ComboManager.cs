@@ -154,7 +154,7 @@ namespace GalriVo.Inverse
 			{
 				for( int i = 0; i < m_TriggerCommandList.Count; ++i )
 				{
-					if( m_TriggerCommandList[i].Triggerer == triggerer )
+					if( m_TriggerCommandList[i].Triggerer == triggerer.GetComponent<HeroComponent>() )
 					{
 						// A triggerer at list index i gets i + 1 numbers: current + i + 1 + j *
 						// Count - GetDecendingSum(j). With combo 10, 3 commands and i = 1, this

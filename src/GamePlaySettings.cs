@@ -1,25 +1,68 @@
-using System;
+using UnityEngine;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// The state flags of the battle being played.
+	/// </summary>
 	public class GamePlaySettings
 	{
-		public static GamePlaySettings Instance { get; set; }
-		public static float DoubleClickedTime;
+		private static GamePlaySettings m_Instance;
+		public static GamePlaySettings Instance
+		{
+			get
+			{
+				if (null == m_Instance)
+				{
+					m_Instance = new GamePlaySettings();
+				}
+				return m_Instance;
+			}
+		}
+
+		static GamePlaySettings()
+		{
+			EngineLoop.OnReset += delegate
+			{
+				m_Instance = null;
+				IsExitingGamePlayScene = false;
+			};
+		}
+
+		/// <summary>
+		/// Two taps closer than this, in seconds, make a double click.
+		/// </summary>
+		public static float DoubleClickedTime = 0.3f;
+
 		public static bool IsExitingGamePlayScene;
+
 		public bool IsGameStarted { get; set; }
 		public bool IsGamePaused { get; set; }
 		public bool IsSetupWave { get; set; }
 		public bool IsWaitPlayerFirstInput { get; set; }
 		public bool IsManuallyCreateBlueSector { get; set; }
 		public bool IsTargetEnabled { get; set; }
+
+		/// <summary>
+		/// The sector (gem) cooldown and the heroes' skill point gains are paused while a wave is
+		/// set up, until the player's first tap.
+		/// </summary>
+		public bool IsGemCDPaused { get; set; }
+		public bool IsHeroATBPaused { get; set; }
+
+		public GamePlaySettings()
+		{
+			IsTargetEnabled = true;
+		}
+
 		public void ResumeGemCD()
 		{
-			throw new NotImplementedException();
+			IsGemCDPaused = false;
 		}
+
 		public void ResumeHeroATB()
 		{
-			throw new NotImplementedException();
+			IsHeroATBPaused = false;
 		}
 	}
 }

@@ -289,7 +289,7 @@ namespace GalriVo.Inverse
         /// </summary>
         public void UnTarget(GameObject target)
         {
-            if (null != target && HeroTeamComponent.Current.GetCurrentTarget() == target)
+            if (null != target && HeroTeamComponent.Current.GetCurrentTarget() == target.GetComponent<MonsterComponent>())
             {
                 MonsterComponent monster = target.GetComponent<MonsterComponent>();
                 if (null != monster)
