@@ -96,7 +96,7 @@ namespace GalriVo.Inverse
 		}
 
 		/// <summary>
-		/// Shows the amount in a Text: red "-" for damage, green "+" for heals, cyan "+" for
+		/// Shows the amount in a Text: red "-" for damage, green "+" for heals, blue "+" for
 		/// shields, "!" when critical; offset raises it by that many pixels (100 a unit).
 		/// </summary>
 		public void PlayHPChangedText(BattleEffectManager.HPTextType type, int amount, Vector3 position, bool isCritical, Transform parent, int offset)
@@ -109,7 +109,7 @@ namespace GalriVo.Inverse
 			}
 
 			text.text = string.Format("{0}{1}{2}", (type == HPTextType.Damage) ? "-" : "+", amount, isCritical ? "!" : string.Empty);
-			text.color = (type == HPTextType.Damage) ? Color.red : ((type == HPTextType.Heal) ? Color.green : Color.cyan);
+			text.color = (type == HPTextType.Damage) ? Color.red : ((type == HPTextType.Heal) ? Color.green : Color.blue);
 		}
 
 		public enum HPTextType
