@@ -1,8 +1,10 @@
-using System;
 using System.Collections.Generic;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// A level of the level content (Resources/Content/Levels.json).
+	/// </summary>
 	public class LevelInfo
 	{
 		public class SceneObject
@@ -11,9 +13,9 @@ namespace GalriVo.Inverse
 			public int layer;
 		}
 
+		public int ID { get; set; }
 		public string Name { get; set; }
 		public bool IsMapBossLevel { get; set; }
-		public int WaveCount { get; set; }
 		public int StartWaveIndex { get; set; }
 		public float LevelDuration { get; set; }
 		public float HeroPhaseDecreaseAmount { get; set; }
@@ -22,9 +24,16 @@ namespace GalriVo.Inverse
 		public float MusicDelayTime { get; set; }
 		public string BackgroundName { get; set; }
 		public List<LevelInfo.SceneObject> SceneObjectList { get; set; }
+		public List<WaveInfo> Waves { get; set; } = new List<WaveInfo>();
+
+		public int WaveCount
+		{
+			get { return Waves.Count; }
+		}
+
 		public WaveInfo GetWave(int waveIndex)
 		{
-			throw new NotImplementedException();
+			return (waveIndex >= 0 && waveIndex < Waves.Count) ? Waves[waveIndex] : null;
 		}
 	}
 }

@@ -1,7 +1,10 @@
-using System;
+using System.Collections.Generic;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// A wave of a level: its monsters by ID, whether it is the boss wave and whether it drops.
+	/// </summary>
 	public class WaveInfo
 	{
 		public class Monster
@@ -9,10 +12,18 @@ namespace GalriVo.Inverse
 			public int ID { get; set; }
 		}
 
-		public int WaveMonsterCount { get; set; }
+		public bool IsBossWave { get; set; }
+		public bool HasDrop { get; set; }
+		public List<WaveInfo.Monster> Monsters { get; set; } = new List<WaveInfo.Monster>();
+
+		public int WaveMonsterCount
+		{
+			get { return Monsters.Count; }
+		}
+
 		public WaveInfo.Monster GetMonster(int index)
 		{
-			throw new NotImplementedException();
+			return (index >= 0 && index < Monsters.Count) ? Monsters[index] : null;
 		}
 	}
 }
