@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -28,17 +29,47 @@ namespace GalriVo.Inverse
 			return asset == null ? default(T) : JsonConvert.DeserializeObject<T>(asset.text);
 		}
 
+		/// <summary>
+		/// A row of the spine resource table: a skeleton's name and the resource that holds it.
+		/// </summary>
+		public class SpineResource
+		{
+			public int ID;
+			public string Name;
+			public string Resource;
+		}
+
+		private List<SpineResource> m_SpineResourceList;
+		private List<SpineResource> SpineResourceList
+		{
+			get
+			{
+				if (m_SpineResourceList == null)
+				{
+					m_SpineResourceList = LoadContent<List<SpineResource>>("SpineResources");
+				}
+				return m_SpineResourceList;
+			}
+		}
+
+		/// <summary>
+		/// 0 when the table has no such skeleton.
+		/// </summary>
 		public int GetIDFromSpineName(string spineName)
 		{
-			throw new NotImplementedException();
+			SpineResource row = SpineResourceList.Find(each => each.Name == spineName);
+			return row == null ? 0 : row.ID;
 		}
+
 		public string GetSpineResourceName(int resourceID)
 		{
-			throw new NotImplementedException();
+			SpineResource row = SpineResourceList.Find(each => each.ID == resourceID);
+			return row == null ? null : row.Resource;
 		}
+
 		public bool IsResourceExists(string resourceName)
 		{
-			throw new NotImplementedException();
+			return !string.IsNullOrEmpty(resourceName) && Resources.Load<TextAsset>(resourceName) != null;
 		}
 
 		private StoreContent m_StoreContent;

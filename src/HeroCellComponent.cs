@@ -1,14 +1,26 @@
-using System;
 using UnityEngine;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// A cell of the wheel holding a hero (the hero cell prefab's root).
+	/// </summary>
 	public class HeroCellComponent : MonoBehaviour
 	{
-		public HeroComponent HeroComponent { get; set; }
+		[SerializeField]
+		private HeroComponent m_HeroComponent = null;
+
+		public HeroComponent HeroComponent
+		{
+			get { return m_HeroComponent; }
+		}
+
+		/// <summary>
+		/// Sets up the cell's hero from the member; null empties it.
+		/// </summary>
 		public void SetupHeroInfo(TeamInfo.MemberInfo memberInfo)
 		{
-			throw new NotImplementedException();
+			m_HeroComponent.SetupHero(memberInfo);
 		}
 	}
 }

@@ -1,26 +1,126 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// The hero wheel: ten slots round its centre, slot i at i * 36 degrees, each with the sector
+	/// under it. Hero cells are seated in the slots and docked there when the player lets go.
+	/// </summary>
 	public class WheelComponent : MonoBehaviour
 	{
-		public static WheelComponent Current { get; set; }
+		public static WheelComponent Current { get; private set; }
+
+		public string HeroCellPrefabPath = "Prefabs/HeroCell";
+
+		public float Radius = 2.0f;
+
+		/// <summary>
+		/// The sector under each slot, by slot index.
+		/// </summary>
+		public SectorAttackSkillComponent[] Sectors = new SectorAttackSkillComponent[0];
+
+		private HandleHeroCellRotateComponent[] m_SlotCells = new HandleHeroCellRotateComponent[10];
+
+		private List<HandleHeroCellRotateComponent> m_CellList = new List<HandleHeroCellRotateComponent>();
+
+		void Awake()
+		{
+			Current = this;
+		}
+
+		/// <summary>
+		/// Seats the member's hero in a cell at the free slot given, reusing a cell no longer in
+		/// use before spawning one. Returns null when the slot is taken or out of range.
+		/// </summary>
 		public HandleHeroCellRotateComponent AddHeroCell(TeamInfo.MemberInfo memberInfo, bool isClone, int slotIndex)
 		{
-			throw new NotImplementedException();
+			if (slotIndex < 0 || slotIndex >= m_SlotCells.Length || null != m_SlotCells[slotIndex])
+			{
+				return null;
+			}
+
+			HandleHeroCellRotateComponent cell = m_CellList.Find(each => !each.IsInUsed);
+			if (null == cell)
+			{
+				cell = ObjectSpawnPoolManager.Instance.SpawnObject(HeroCellPrefabPath, Vector3.zero, Quaternion.identity, true, transform).GetComponent<HandleHeroCellRotateComponent>();
+				cell.Center = transform.position;
+				cell.DockHandler += OnHeroCellDocked;
+				m_CellList.Add(cell);
+			}
+
+			cell.IsInUsed = true;
+			SeatHeroCell(cell, slotIndex);
+
+			cell.HeroCellComponent.HeroComponent.IsClone = isClone;
+			cell.HeroCellComponent.SetupHeroInfo(memberInfo);
+
+			return cell;
 		}
+
 		public void ClearSlotIndex(HandleHeroCellRotateComponent heroCellRotateComponent)
 		{
-			throw new NotImplementedException();
+			int slotIndex = Array.IndexOf(m_SlotCells, heroCellRotateComponent);
+			if (slotIndex >= 0)
+			{
+				m_SlotCells[slotIndex] = null;
+			}
 		}
+
+		/// <summary>
+		/// The cell index is the order in which the cells were spawned.
+		/// </summary>
 		public HeroCellComponent GetHeroCellComponentByCellIndex(int index)
 		{
-			throw new NotImplementedException();
+			return (index >= 0 && index < m_CellList.Count) ? m_CellList[index].HeroCellComponent : null;
 		}
+
 		public HandleHeroCellRotateComponent GetHeroCellRotateComponentBySlotIndex(int slotIndex)
 		{
-			throw new NotImplementedException();
+			return (slotIndex >= 0 && slotIndex < m_SlotCells.Length) ? m_SlotCells[slotIndex] : null;
+		}
+
+		private void SeatHeroCell(HandleHeroCellRotateComponent cell, int slotIndex)
+		{
+			ClearSlotIndex(cell);
+			m_SlotCells[slotIndex] = cell;
+
+			Quaternion rotation = Quaternion.AngleAxis(slotIndex * 360.0f / m_SlotCells.Length, Vector3.forward);
+			cell.transform.localRotation = rotation;
+			cell.transform.localPosition = rotation * new Vector3(Radius, 0.0f, 0.0f);
+		}
+
+		/// <summary>
+		/// Snaps the released cell to the free slot nearest its angle (its own slot counts as
+		/// free). A sector shown there makes the hero attack and hides.
+		/// </summary>
+		private void OnHeroCellDocked(HandleRotateComponent rotateComponent)
+		{
+			HandleHeroCellRotateComponent cell = (HandleHeroCellRotateComponent)rotateComponent;
+			Vector3 position = cell.transform.localPosition;
+			float angle = (float)(Math.Atan2(position.y, position.x) * 180.0 / Math.PI);
+
+			int slotIndex = -1;
+			float nearest = float.MaxValue;
+			for (int i = 0; i < m_SlotCells.Length; ++i)
+			{
+				float distance = Mathf.Abs(Mathf.DeltaAngle(angle, i * 360.0f / m_SlotCells.Length));
+				if ((null == m_SlotCells[i] || cell == m_SlotCells[i]) && distance < nearest)
+				{
+					slotIndex = i;
+					nearest = distance;
+				}
+			}
+
+			SeatHeroCell(cell, slotIndex);
+
+			SectorAttackSkillComponent sector = Sectors[slotIndex];
+			if (sector.IsShown)
+			{
+				ComboManager.Instance.AddTriggerCommand(cell.HeroCellComponent.HeroComponent, HeroComponent.TriggerableCommand.DirectAttack);
+				sector.Hide();
+			}
 		}
 	}
 }

@@ -1,9 +1,12 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// Searches the wheel's free sectors: hidden ones on slots with no hero. A search runs from
+	/// BeginSearchSector to EndSearchSector, which returns the sectors picked.
+	/// </summary>
 	public class WheelSectorsManager
 	{
 		public enum SectorRules
@@ -11,22 +14,69 @@ namespace GalriVo.Inverse
 			NotAny = 0,
 		}
 
-		public static WheelSectorsManager Instance { get; set; }
+		private static WheelSectorsManager m_Instance;
+		public static WheelSectorsManager Instance
+		{
+			get
+			{
+				if (m_Instance == null)
+				{
+					m_Instance = new WheelSectorsManager();
+				}
+				return m_Instance;
+			}
+		}
+
+		static WheelSectorsManager()
+		{
+			EngineLoop.OnReset += delegate { m_Instance = null; };
+		}
+
+		private List<int> m_CandidateList = new List<int>();
+		private List<GameObject> m_ResultList = new List<GameObject>();
+
 		public void BeginSearchSector()
 		{
-			throw new NotImplementedException();
+			m_CandidateList.Clear();
+			m_ResultList.Clear();
+
+			WheelComponent wheel = WheelComponent.Current;
+			for (int i = 0; null != wheel && i < wheel.Sectors.Length; ++i)
+			{
+				if (!wheel.Sectors[i].IsShown && null == wheel.GetHeroCellRotateComponentBySlotIndex(i))
+				{
+					m_CandidateList.Add(i);
+				}
+			}
 		}
+
 		public void ExcludedSectors(List<int> excludeList)
 		{
-			throw new NotImplementedException();
+			if (null != excludeList)
+			{
+				m_CandidateList.RemoveAll(excludeList.Contains);
+			}
 		}
+
+		/// <summary>
+		/// Picks up to count of the candidates at random. NotAny puts no further rule on them.
+		/// </summary>
 		public void GetAvailableSectors(int count, WheelSectorsManager.SectorRules rules)
 		{
-			throw new NotImplementedException();
+			while (count-- > 0 && m_CandidateList.Count > 0)
+			{
+				int index = Random.Range(0, m_CandidateList.Count);
+				m_ResultList.Add(WheelComponent.Current.Sectors[m_CandidateList[index]].gameObject);
+				m_CandidateList.RemoveAt(index);
+			}
 		}
+
 		public List<GameObject> EndSearchSector(bool flag, object arg)
 		{
-			throw new NotImplementedException();
+			List<GameObject> result = new List<GameObject>(m_ResultList);
+			m_CandidateList.Clear();
+			m_ResultList.Clear();
+			return result;
 		}
 	}
 }
