@@ -81,31 +81,33 @@ namespace GalriVo.Inverse
 			return (slotIndex >= 0 && slotIndex < m_SlotCells.Length) ? m_SlotCells[slotIndex] : null;
 		}
 
+		private Vector3 GetSlotPosition(int slotIndex)
+		{
+			return Quaternion.AngleAxis(slotIndex * 360.0f / m_SlotCells.Length, Vector3.forward) * new Vector3(Radius, 0.0f, 0.0f);
+		}
+
 		private void SeatHeroCell(HandleHeroCellRotateComponent cell, int slotIndex)
 		{
 			ClearSlotIndex(cell);
 			m_SlotCells[slotIndex] = cell;
 
-			Quaternion rotation = Quaternion.AngleAxis(slotIndex * 360.0f / m_SlotCells.Length, Vector3.forward);
-			cell.transform.localRotation = rotation;
-			cell.transform.localPosition = rotation * new Vector3(Radius, 0.0f, 0.0f);
+			cell.transform.localRotation = Quaternion.AngleAxis(slotIndex * 360.0f / m_SlotCells.Length, Vector3.forward);
+			cell.transform.localPosition = GetSlotPosition(slotIndex);
 		}
 
 		/// <summary>
-		/// Snaps the released cell to the free slot nearest its angle (its own slot counts as
-		/// free). A sector shown there makes the hero attack and hides.
+		/// Snaps the released cell to the free slot nearest to it (its own slot counts as free). A
+		/// sector shown there makes the hero attack and hides.
 		/// </summary>
 		private void OnHeroCellDocked(HandleRotateComponent rotateComponent)
 		{
 			HandleHeroCellRotateComponent cell = (HandleHeroCellRotateComponent)rotateComponent;
-			Vector3 position = cell.transform.localPosition;
-			float angle = (float)(Math.Atan2(position.y, position.x) * 180.0 / Math.PI);
 
 			int slotIndex = -1;
 			float nearest = float.MaxValue;
 			for (int i = 0; i < m_SlotCells.Length; ++i)
 			{
-				float distance = Mathf.Abs(Mathf.DeltaAngle(angle, i * 360.0f / m_SlotCells.Length));
+				float distance = Vector3.Distance(cell.transform.localPosition, GetSlotPosition(i));
 				if ((null == m_SlotCells[i] || cell == m_SlotCells[i]) && distance < nearest)
 				{
 					slotIndex = i;
