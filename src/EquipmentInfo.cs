@@ -1,39 +1,97 @@
-using System;
 using System.Collections.Generic;
-using UnityEngine.UI;
+using UnityEngine;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// One piece of the player's equipment: the player's record (ID, level and flags, as the
+	/// team content or the server gives them) over its entry in Content/Equipment.json.
+	/// </summary>
 	public class EquipmentInfo
 	{
-		public string Name { get; set; }
-		public string Image { get; set; }
-		public int Star { get; set; }
-		public int ItemType { get; set; }
+		/// <summary>
+		/// One entry of Content/Equipment.json: the item at level 1; each level above 1 adds
+		/// Growth times the level-1 stats.
+		/// </summary>
+		public class ContentData
+		{
+			public int ID;
+			public string Name;
+			public string Image;
+			public int Star;
+			public int ItemType;
+			public int MaxLevel;
+			public int HP;
+			public int Attack;
+			public int SkillPower;
+			public int Defense;
+			public float Growth;
+			public List<CustomSkillInfo> SubSkills = new List<CustomSkillInfo>();
+		}
+
+		private static List<ContentData> m_ContentList;
+		private ContentData m_Content;
+
+		public int ID { get; set; }
 		public int TotalLevel { get; set; }
-		public int MaxLevel { get; set; }
-		public bool IsMax { get; set; }
 		public bool IsLock { get; set; }
 		public bool IsNew { get; set; }
 		public bool IsUse1 { get; set; }
 		public bool IsUse2 { get; set; }
 		public bool IsUse3 { get; set; }
-		public List<CustomSkillInfo> SubSkillList { get; set; }
+
+		/// <summary>
+		/// The content entry of ID, found on first use.
+		/// </summary>
+		public ContentData Content
+		{
+			get
+			{
+				if (null == m_Content)
+				{
+					if (null == m_ContentList)
+					{
+						m_ContentList = ContentManager.LoadContent<List<ContentData>>("Equipment");
+					}
+
+					m_Content = m_ContentList.Find(each => each.ID == ID);
+				}
+
+				return m_Content;
+			}
+		}
+
+		public string Name { get { return Content.Name; } }
+		public string Image { get { return Content.Image; } }
+		public int Star { get { return Content.Star; } }
+		public int ItemType { get { return Content.ItemType; } }
+		public int MaxLevel { get { return Content.MaxLevel; } }
+		public bool IsMax { get { return TotalLevel >= MaxLevel; } }
+		public List<CustomSkillInfo> SubSkillList { get { return Content.SubSkills; } }
+
 		public int GetMaxHp()
 		{
-			throw new NotImplementedException();
+			return Grow(Content.HP);
 		}
+
 		public int GetAttack()
 		{
-			throw new NotImplementedException();
+			return Grow(Content.Attack);
 		}
+
 		public int GetSkillPower()
 		{
-			throw new NotImplementedException();
+			return Grow(Content.SkillPower);
 		}
+
 		public int GetDefense()
 		{
-			throw new NotImplementedException();
+			return Grow(Content.Defense);
+		}
+
+		private int Grow(int baseValue)
+		{
+			return Mathf.RoundToInt(baseValue * (1 + Content.Growth * (TotalLevel - 1)));
 		}
 	}
 }
