@@ -14,6 +14,7 @@ namespace GalriVo.Inverse.Example
 		static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
 		{
 			{ "packets", PacketScene.Run },
+			{ "battle", BattleScene.Run },
 		};
 
 		public static int Main(string[] args)
