@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace GalriVo.Inverse.Packet
 {
@@ -20,6 +21,8 @@ namespace GalriVo.Inverse
 
 	public class TeamListSchema
 	{
+		public List<int> HeroItemIDList = new List<int>();
+		public List<int> ClassItemIDList = new List<int>();
 	}
 
 	public class StoreItemSchema

@@ -135,9 +135,20 @@ namespace GalriVo.Inverse
 			return (null != TeamMemberArray && index >= 0 && index < TeamMemberArray.Length) ? TeamMemberArray[index] : null;
 		}
 
-		public void ComposeTeamListSchema(ref TeamListSchema schema, bool flag)
+		/// <summary>
+		/// Writes the team's heroes, in member order, for the server; with their classes when
+		/// withClasses.
+		/// </summary>
+		public void ComposeTeamListSchema(ref TeamListSchema schema, bool withClasses)
 		{
-			throw new NotImplementedException();
+			foreach (TeamInfo.MemberInfo member in TeamMemberArray)
+			{
+				schema.HeroItemIDList.Add(member.Info.ItemID);
+				if (withClasses)
+				{
+					schema.ClassItemIDList.Add(member.CurrentClassInfo.ItemID);
+				}
+			}
 		}
 	}
 }

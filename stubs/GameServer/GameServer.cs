@@ -38,7 +38,7 @@ namespace GalriVo.Inverse.Server
 
 		private readonly HttpListener m_Listener = new HttpListener();
 		private readonly StoreContent m_Store = ContentManager.LoadContent<StoreContent>("Store");
-		private readonly List<Level> m_Levels = ContentManager.LoadContent<List<Level>>("Levels") ?? new List<Level>();
+		private readonly List<Level> m_Levels = ContentManager.LoadContent<List<Level>>("Levels");
 		private readonly Dictionary<ulong, Player> m_Players = new Dictionary<ulong, Player>();
 
 		/// <summary>
