@@ -1,12 +1,14 @@
-using System;
 
 namespace GalriVo.Inverse
 {
+	/// <summary>
+	/// Localised names of content entries.
+	/// </summary>
 	public static class ContentLocaleTable
 	{
 		public static string GetSaleAreaName(int saleAreaID)
 		{
-			throw new NotImplementedException();
+			return SSLocalization.Instance.GetString("id_sale_area_name_" + saleAreaID);
 		}
 	}
 }

@@ -22,10 +22,16 @@ namespace GalriVo.Inverse
 	{
 	}
 
+	/// <summary>
+	/// Status 0 adds the item, 1 updates its schedule, 2 removes it. An item sold for a limited
+	/// time has both times (UTC); one always on sale has neither.
+	/// </summary>
 	public class StoreItemSchema
 	{
 		public int ID;
 		public int Status;
+		public DateTime? StartTime;
+		public DateTime? EndTime;
 	}
 
 	public class GachaTicketSchema

@@ -1159,10 +1159,10 @@ namespace GalriVo.Inverse
 			// The total cost scales with quantity. For example, a cost of 5 for 3 refills is 15.
 			cost *= quantity;
 			string charge_type_string = GetChargeTypeString(charge_type, cost > 1);
-            string title = product != null ? "id_restore_stamina_title" : product.Name;
+            string title = product != null ? product.Name : "id_restore_stamina_title";
 
             MessageBoxComponent.MessageButtonIconType buttonIconType = MessageBoxComponent.MessageButtonIconType.BUTTON_ICON_TYPE_CRYSTAL;
-            if (product.ChargeType == ChargeType.Coin)
+            if (charge_type == ChargeType.Coin)
             {
                 buttonIconType = MessageBoxComponent.MessageButtonIconType.BUTTON_ICON_TYPE_GOLD;
             }
@@ -1202,7 +1202,7 @@ namespace GalriVo.Inverse
 					UIUtility.ShowOKPage("id_restore_stamina_failded_title", 
 						string.Format(SSLocalization.Instance.GetString("id_restore_stamina_failded_content"), charge_type_string), null, MessageBoxComponent.MessageAlertType.MESSAGE_BOX_ALERT_ERROR);
 				}
-			}, null, product.ChargePrice.ToString(), buttonIconType,
+			}, null, cost.ToString(), buttonIconType,
 				delegate(MessageBoxComponent messageBoxComponent) {
 					messageBoxComponent.SetFrameType(MessageBoxComponent.FrameType.FRAME_TYPE_GENERAL);
 					GameObject messageBoxContentObject = messageBoxComponent.GetContentGameObject();
@@ -1222,17 +1222,17 @@ namespace GalriVo.Inverse
             int cost = product != null ? product.ChargePrice : DefaultBagCost;
             ChargeType charge_type = product != null ? product.ChargeType : ChargeType.Crystal;
             string charge_type_string = GetChargeTypeString(charge_type, cost > 1);
-            string title = product != null ? "id_expand_bag_title" : product.Name;
+            string title = product != null ? product.Name : "id_expand_bag_title";
 
             if (CanBuy(charge_type, cost))
             {
                 MessageBoxComponent.MessageButtonIconType buttonIconType = MessageBoxComponent.MessageButtonIconType.BUTTON_ICON_TYPE_CRYSTAL;
-                if (product.ChargeType == ChargeType.Coin)
+                if (charge_type == ChargeType.Coin)
                 {
                     buttonIconType = MessageBoxComponent.MessageButtonIconType.BUTTON_ICON_TYPE_GOLD;
                 }
 
-                UIUtility.ShowStoreYesNoPage(title, string.Empty, "BagbuyContent", MessageBoxComponent.MessageAlertType.MESSAGE_BOX_ALERT_QUESTION, OnBuyBagSlotYes, null, product.ChargePrice.ToString(), buttonIconType, OnBuyBagSlotMessageBoxCreatedCallback);
+                UIUtility.ShowStoreYesNoPage(title, string.Empty, "BagbuyContent", MessageBoxComponent.MessageAlertType.MESSAGE_BOX_ALERT_QUESTION, OnBuyBagSlotYes, null, cost.ToString(), buttonIconType, OnBuyBagSlotMessageBoxCreatedCallback);
             }
             else
             {
