@@ -15,6 +15,7 @@ namespace GalriVo.Inverse.Example
 		{
 			{ "packets", PacketScene.Run },
 			{ "network", NetworkScene.Run },
+			{ "store", StoreScene.Run },
 		};
 
 		public static int Main(string[] args)

@@ -50,7 +50,7 @@ namespace GalriVo.Inverse.Example
 		{
 			GameObject content = page.GetContentGameObject();
 			string texts = null == content ? "" : string.Join(" / ", content.GetComponentsInChildren<Text>(true).Select(each => (each.text ?? "").Trim().Replace(Environment.NewLine, ", ")));
-			return page.TitleText.text + " | " + page.MessageText.text + " | " + (page.YesButton.activeSelf ? page.PriceText.text : "") + " | " + texts;
+			return page.TitleText.text + " | " + page.MessageText.text + " | " + ("YesNoPage" == page.name ? page.PriceText.text : "") + " | " + texts;
 		}
 
 		public static string Bag()
@@ -60,7 +60,7 @@ namespace GalriVo.Inverse.Example
 
 		public static void Run()
 		{
-			using (GameServer server = NetworkScene.StartServer())
+			using (GameServer server = NetworkScene.StartGame())
 			{
 				StoreSystem store = Open();
 				foreach (StoreArea area in store.StoreAreas)
@@ -83,7 +83,6 @@ namespace GalriVo.Inverse.Example
 				MessageBoxComponent page = Page();
 				Console.WriteLine("  page: " + Describe(page));
 				page.OnYes();
-				EngineLoop.RunUntil(() => StoreSystem.InAPPPurchaseState.BUY_PRODUCT == store.IAPState, 5f);
 				EngineLoop.RunUntil(() => StoreSystem.InAPPPurchaseState.IDLE == store.IAPState, 5f);
 				Console.WriteLine("  billing state " + store.IAPState + "; " + Bag());
 			}
@@ -98,7 +97,7 @@ namespace GalriVo.Inverse.Example
 			open();
 			MessageBoxComponent page = Page();
 			Console.WriteLine("  page: " + Describe(page));
-			if (page.YesButton.activeSelf)
+			if ("YesNoPage" == page.name)
 			{
 				page.OnYes();
 				page = Page();

@@ -158,7 +158,7 @@ namespace GalriVo.Inverse.Server
 				ReplyStoreBuyItemSchema bought = new ReplyStoreBuyItemSchema { ItemID = item.id };
 				foreach (StoreContent.ItemContent each in item.items)
 				{
-					bought.ItemList.Add(new ItemSchema { ItemType = each.type, ItemID = each.id, Count = (uint) each.qty });
+					Grant(player, bought, each);
 				}
 				AddCurrency(reply, player);
 				Add(reply, new ReplyStoreBuyItem().PacketID(), bought);
@@ -236,6 +236,36 @@ namespace GalriVo.Inverse.Server
 				player.Crystal -= price;
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// Store content item types: 0 hero, 1 equipment, 2 material (items of content type 28, 26
+		/// and 25), 3 crystal, 4 coin, 5 gacha ticket, any other a consumptive item of that type.
+		/// </summary>
+		private static void Grant(Player player, ReplyStoreBuyItemSchema bought, StoreContent.ItemContent item)
+		{
+			switch (item.type)
+			{
+			case 0:
+			case 1:
+			case 2:
+				bought.ItemList.Add(new ItemSchema { ItemType = new[] { 28, 26, 25 }[item.type], ItemID = item.id, Count = (uint) item.qty });
+				break;
+			case 3:
+				bought.Crystal += item.qty;
+				player.Crystal += item.qty;
+				break;
+			case 4:
+				bought.Coin += item.qty;
+				player.Gold += item.qty;
+				break;
+			case 5:
+				bought.GachaTickets.Add(new GachaTicketSchema { ID = item.id, Qty = item.qty });
+				break;
+			default:
+				bought.ConsumptiveItems.Add(new ConsumptiveItemSchema { Type = item.type, ID = item.id, Qty = item.qty });
+				break;
+			}
 		}
 
 		private static void AddCurrency(ReplyPacketSchema reply, Player player)
