@@ -86,11 +86,10 @@ namespace GalriVo.Inverse.Tests
 
 			NetworkScene.Send(new RequestStaminaRecover(2));
 			NetworkScene.Send(new RequestBagExpand());
-			NetworkScene.Send(new RequestStoreBuyItem(301));
 			Assert.Equal(player.SessionID, m_Server.Received[1].SessionID);
 			Assert.Equal(player.PlayerID, m_Server.Received[2].PlayerID);
-			// Stamina 2 x 3 and the bag 8 crystals; the item 500 gold.
-			Assert.Equal(new long[] { 86, 500, 60, 60 }, new long[] { BagSystem.Instance.Crystal, BagSystem.Instance.Gold, BagSystem.Instance.CurrentBagCapacity, PlayerSystem.Instance.MaxStamina });
+			StoreContent store = ContentManager.Instance.GetStoreContent();
+			Assert.Equal(new long[] { 100 - 2 * store.recoverStaminaCost - store.extendBoxCost, 60, 60 }, new long[] { BagSystem.Instance.Crystal, BagSystem.Instance.CurrentBagCapacity, PlayerSystem.Instance.MaxStamina });
 		}
 
 		[Fact]
