@@ -101,7 +101,7 @@ namespace GalriVo.Inverse.Example
 
 		private static void Print(string what, ServerRepliedPacketGroup group)
 		{
-			Console.WriteLine(what + ":");
+			Console.WriteLine(what + (null != group && 0 == group.Packets.Count ? ": acknowledged" : ":"));
 			foreach (IPacketReadable each in null == group ? new List<IPacketReadable>() : group.Packets)
 			{
 				Console.WriteLine("  " + each.GetType().Name + " " + Newtonsoft.Json.JsonConvert.SerializeObject(each.GetType().GetField("Data")?.GetValue(each)));

@@ -34,7 +34,7 @@ namespace GalriVo.Inverse
 			UIPageSystem pageSystem;
 			if (!m_PageSystems.TryGetValue(pageSystemName, out pageSystem))
 			{
-				pageSystem = new UIPageSystem(pageSystemName);
+				pageSystem = new UIPageSystem();
 				m_PageSystems.Add(pageSystemName, pageSystem);
 			}
 			return pageSystem;

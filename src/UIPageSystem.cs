@@ -7,13 +7,10 @@ namespace GalriVo.Inverse
 	/// </summary>
 	public class UIPageSystem
 	{
-		public UIPageSystem(string name)
+		public UIPageSystem()
 		{
-			Name = name;
 			Pages = new List<MessageBoxComponent>();
 		}
-
-		public string Name { get; private set; }
 
 		/// <summary>
 		/// The open pages, oldest first.

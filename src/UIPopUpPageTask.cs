@@ -25,7 +25,7 @@ namespace GalriVo.Inverse
 		/// <summary>
 		/// The task whose page is being opened or shown.
 		/// </summary>
-		public static UIPopUpPageTask Current { get; private set; }
+		internal static UIPopUpPageTask Current { get; private set; }
 
 		private Action<UIPopUpPageTask> m_OnExecute;
 		private bool m_IsUnique;
@@ -41,11 +41,11 @@ namespace GalriVo.Inverse
 			m_OnExecute = onExecute;
 		}
 
-		public string PageName { get; private set; }
-		public string PrefabName { get; private set; }
-		public UIPageSystem PageSystem { get; private set; }
-		public int Priority { get; private set; }
-		public MessageBoxComponent Page { get; internal set; }
+		internal string PageName { get; private set; }
+		internal string PrefabName { get; private set; }
+		internal UIPageSystem PageSystem { get; private set; }
+		internal int Priority { get; private set; }
+		internal MessageBoxComponent Page { get; set; }
 
 		public static void AddTask(UIPopUpPageTask task)
 		{
