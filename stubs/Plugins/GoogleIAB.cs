@@ -43,6 +43,8 @@ public class GoogleSkuInfo
 
 public class GoogleIABManager
 {
+	// Raised only by the stand-in's unpaid answers; the others have no Play Store behind them.
+#pragma warning disable 67
 	public static event Action billingSupportedEvent;
 	public static event Action<string> billingNotSupportedEvent;
 	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
@@ -52,20 +54,46 @@ public class GoogleIABManager
 	public static event Action<string, int> purchaseFailedEvent;
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
+#pragma warning restore 67
 
-	internal static void RaiseBillingSupported() { if (null != billingSupportedEvent) billingSupportedEvent(); }
-	internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { if (null != queryInventorySucceededEvent) queryInventorySucceededEvent(purchases, skus); }
-	internal static void RaisePurchaseFailed(string error, int code) { if (null != purchaseFailedEvent) purchaseFailedEvent(error, code); }
-	internal static void RaiseConsumeSucceeded(GooglePurchase purchase) { if (null != consumePurchaseSucceededEvent) consumePurchaseSucceededEvent(purchase); }
-	internal static void RaiseConsumeFailed(string error) { if (null != consumePurchaseFailedEvent) consumePurchaseFailedEvent(error); }
-
-	// Never raised: there is no Play Store behind the stand-in. Kept so the events are "used".
-	internal static void Unused()
+	internal static void RaiseBillingSupported()
 	{
-		billingNotSupportedEvent?.Invoke(null);
-		queryInventoryFailedEvent?.Invoke(null);
-		purchaseCompleteAwaitingVerificationEvent?.Invoke(null, null);
-		purchaseSucceededEvent?.Invoke(null);
+		if (null != billingSupportedEvent)
+		{
+			billingSupportedEvent();
+		}
+	}
+
+	internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+	{
+		if (null != queryInventorySucceededEvent)
+		{
+			queryInventorySucceededEvent(purchases, skus);
+		}
+	}
+
+	internal static void RaisePurchaseFailed(string error, int code)
+	{
+		if (null != purchaseFailedEvent)
+		{
+			purchaseFailedEvent(error, code);
+		}
+	}
+
+	internal static void RaiseConsumeSucceeded(GooglePurchase purchase)
+	{
+		if (null != consumePurchaseSucceededEvent)
+		{
+			consumePurchaseSucceededEvent(purchase);
+		}
+	}
+
+	internal static void RaiseConsumeFailed(string error)
+	{
+		if (null != consumePurchaseFailedEvent)
+		{
+			consumePurchaseFailedEvent(error);
+		}
 	}
 }
 
@@ -74,7 +102,7 @@ public static class GoogleIAB
 	/// <summary>The response code of a purchase that fails unpaid (Play's "error").</summary>
 	public const int UnpaidResponseCode = 6;
 
-	private static readonly Queue<Action> m_Pending = new Queue<Action>();
+	private static readonly Queue<KeyValuePair<int, Action>> m_Pending = new Queue<KeyValuePair<int, Action>>();
 	private static readonly List<GooglePurchase> m_Owned = new List<GooglePurchase>();
 	private static GoogleIABDriver m_Driver;
 
@@ -140,19 +168,21 @@ public static class GoogleIAB
 
 	private static void Post(Action action)
 	{
-		m_Pending.Enqueue(action);
+		m_Pending.Enqueue(new KeyValuePair<int, Action>(Time.frameCount, action));
 		if (null == m_Driver)
 		{
-			m_Driver = new GameObject("[GoogleIAB]").AddComponent<GoogleIABDriver>();
+			GameObject driver = new GameObject("[GoogleIAB]");
+			UnityEngine.Object.DontDestroyOnLoad(driver);
+			m_Driver = driver.AddComponent<GoogleIABDriver>();
 		}
 	}
 
-	// Runs the answers posted before this frame; those posted while running wait for the next one.
+	// Runs the answers posted before this frame; those posted in this frame wait for the next one.
 	internal static void RunPending()
 	{
-		for (int count = m_Pending.Count; count > 0 && m_Pending.Count > 0; --count)
+		while (m_Pending.Count > 0 && m_Pending.Peek().Key < Time.frameCount)
 		{
-			m_Pending.Dequeue()();
+			m_Pending.Dequeue().Value();
 		}
 	}
 

@@ -26,11 +26,6 @@ namespace Spine
 		{
 			get { return m_Events; }
 		}
-
-		public override string ToString()
-		{
-			return Name;
-		}
 	}
 
 	public class EventData
@@ -51,11 +46,6 @@ namespace Spine
 		public int Int { get; set; }
 		public float Float { get; set; }
 		public string String { get; set; }
-
-		public override string ToString()
-		{
-			return name;
-		}
 	}
 
 	public class Event
@@ -74,11 +64,6 @@ namespace Spine
 		public int Int { get; set; }
 		public float Float { get; set; }
 		public string String { get; set; }
-
-		public override string ToString()
-		{
-			return Data.name;
-		}
 	}
 
 	public class BoneData
@@ -214,9 +199,9 @@ namespace Spine
 					}
 
 					Event e = new Event((float?)key["time"] ?? 0, eventData);
-					if (null != key["int"]) e.Int = (int)key["int"];
-					if (null != key["float"]) e.Float = (float)key["float"];
-					if (null != key["string"]) e.String = (string)key["string"];
+					e.Int = (int?)key["int"] ?? e.Int;
+					e.Float = (float?)key["float"] ?? e.Float;
+					e.String = (string)key["string"] ?? e.String;
 					animation.Events.Add(e);
 				}
 
@@ -282,11 +267,6 @@ namespace Spine
 		{
 			WorldX = null == Parent ? X : Parent.WorldX + X;
 			WorldY = null == Parent ? Y : Parent.WorldY + Y;
-		}
-
-		public override string ToString()
-		{
-			return Name;
 		}
 	}
 
@@ -407,11 +387,6 @@ namespace Spine
 		}
 		public float TimeScale { get; set; }
 		public TrackEntry Next { get; internal set; }
-
-		public override string ToString()
-		{
-			return Animation.Name;
-		}
 	}
 
 	/// <summary>
@@ -724,32 +699,6 @@ namespace Spine.Unity
 		public AnimationState state;
 		public bool loop;
 		public float timeScale = 1;
-		private string m_AnimationName;
-
-		/// <summary>The animation on track 0; setting it plays it with `loop` (or clears the track when empty).</summary>
-		public string AnimationName
-		{
-			get
-			{
-				TrackEntry entry = null == state ? null : state.GetCurrent(0);
-				return null == entry ? m_AnimationName : entry.Animation.Name;
-			}
-			set
-			{
-				m_AnimationName = value;
-				if (null != state)
-				{
-					if (string.IsNullOrEmpty(value))
-					{
-						state.ClearTrack(0);
-					}
-					else
-					{
-						state.SetAnimation(0, value, loop);
-					}
-				}
-			}
-		}
 
 		public override void Initialize(bool overwrite)
 		{
@@ -766,10 +715,6 @@ namespace Spine.Unity
 			}
 
 			state = new AnimationState(skeletonDataAsset.GetAnimationStateData());
-			if (!string.IsNullOrEmpty(m_AnimationName) && null != skeleton.Data.FindAnimation(m_AnimationName))
-			{
-				state.SetAnimation(0, m_AnimationName, loop);
-			}
 		}
 
 		public virtual void Update()

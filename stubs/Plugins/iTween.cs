@@ -189,10 +189,14 @@ public class iTween : MonoBehaviour
 
 	private static Color SetChannel(Color color, int index, float value)
 	{
-		if (0 == index) color.r = value;
-		else if (1 == index) color.g = value;
-		else if (2 == index) color.b = value;
-		else color.a = value;
+		switch (index)
+		{
+			case 0: color.r = value; break;
+			case 1: color.g = value; break;
+			case 2: color.b = value; break;
+			default: color.a = value; break;
+		}
+
 		return color;
 	}
 
