@@ -16,6 +16,7 @@ namespace GalriVo.Inverse.Example
 			{ "packets", PacketScene.Run },
 			{ "network", NetworkScene.Run },
 			{ "store", StoreScene.Run },
+			{ "battle", BattleScene.Run },
 		};
 
 		public static int Main(string[] args)
