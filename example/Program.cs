@@ -15,8 +15,8 @@ namespace GalriVo.Inverse.Example
 		{
 			{ "packets", PacketScene.Run },
 			{ "network", NetworkScene.Run },
-			{ "store", StoreScene.Run },
 			{ "battle", BattleScene.Run },
+			{ "store", StoreScene.Run },
 		};
 
 		public static int Main(string[] args)
