@@ -89,8 +89,8 @@ namespace GalriVo.Inverse.Tests
 			NetworkScene.Send(new RequestStoreBuyItem(301));
 			Assert.Equal(player.SessionID, m_Server.Received[1].SessionID);
 			Assert.Equal(player.PlayerID, m_Server.Received[2].PlayerID);
-			// Stamina 2 x 3 and the bag 8 crystals; the item 500 gold.
-			Assert.Equal(new long[] { 86, 500, 60, 60 }, new long[] { BagSystem.Instance.Crystal, BagSystem.Instance.Gold, BagSystem.Instance.CurrentBagCapacity, PlayerSystem.Instance.MaxStamina });
+			// Stamina 2 x 3 and the bag 8 crystals; the item 600 gold, and it gives 5 crystals and 50 gold.
+			Assert.Equal(new long[] { 91, 450, 60, 60 }, new long[] { BagSystem.Instance.Crystal, BagSystem.Instance.Gold, BagSystem.Instance.CurrentBagCapacity, PlayerSystem.Instance.MaxStamina });
 		}
 
 		[Fact]
