@@ -16,6 +16,7 @@ namespace GalriVo.Inverse.Example
 			{ "packets", PacketScene.Run },
 			{ "network", NetworkScene.Run },
 			{ "battle", BattleScene.Run },
+			{ "equipment", EquipmentScene.Run },
 		};
 
 		public static int Main(string[] args)
