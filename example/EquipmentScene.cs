@@ -59,16 +59,14 @@ namespace GalriVo.Inverse.Example
 		}
 
 		/// <summary>
-		/// An ogre in the battle scene enters, attacks and casts, with a shadow on its root bone;
-		/// each change of its animation and each skeleton event it handles is printed.
+		/// An ogre in the battle enters, attacks and casts, a shadow on its root bone; its animation
+		/// changes and handled events are printed.
 		/// </summary>
 		public static void RunMonsterAnimation()
 		{
 			BattleScene.Build();
 			MonsterComponent monster = BattleScene.SpawnMonster(2, new Vector3(0.0f, 3.0f, 0.0f));
 			SpineAnimationController controller = monster.GetComponent<SpineAnimationController>();
-			controller.MoveStartEventHandler += () => Console.WriteLine("  move start");
-			controller.MoveEndEventHandler += () => Console.WriteLine("  move end");
 			controller.ResetBoundingBoxHandler += () => Console.WriteLine("  bounding box reset");
 			ShadowComponent shadow = AddShadow(monster);
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace GalriVo.Inverse
@@ -12,7 +13,6 @@ namespace GalriVo.Inverse
 		public static string WeaponTypeSprite = "icon_type_weapon";
 		public static string ArmorTypeSprite = "icon_type_armor";
 
-		private const string m_SpritePath = "Sprites/";
 		private const string m_RankFramePrefix = "frame_rank_";
 
 		private static readonly Color[] m_RankColors =
@@ -50,7 +50,7 @@ namespace GalriVo.Inverse
 			Sprite sprite;
 			if (!m_Sprites.TryGetValue(spriteName, out sprite))
 			{
-				sprite = Resources.Load<Sprite>(m_SpritePath + spriteName);
+				sprite = Resources.Load<Sprite>(Path.Combine(PathConfig.SPRITES_PATH, spriteName));
 				m_Sprites[spriteName] = sprite;
 			}
 
