@@ -17,6 +17,7 @@ namespace GalriVo.Inverse.Example
 			{ "network", NetworkScene.Run },
 			{ "battle", BattleScene.Run },
 			{ "store", StoreScene.Run },
+			{ "equipment", EquipmentScene.Run },
 		};
 
 		public static int Main(string[] args)
