@@ -235,9 +235,12 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+					object value = f.GetValue(source);
+					// An object of a class that Unity cannot serialize is not copied: the copy keeps its own.
+					bool unserializable = value != null && !(value is Object || value is string || value is Array || value is IList || value.GetType().IsValueType || value.GetType().IsSerializable);
+					if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !unserializable)
 					{
-						f.SetValue(copy, Remap(f.GetValue(source), map));
+						f.SetValue(copy, Remap(value, map));
 					}
 				}
 			}
