@@ -60,6 +60,7 @@ namespace GalriVo.Inverse.Example
 		public static GamePlayComponent Build()
 		{
 			GameObject wheel = new GameObject("Wheel");
+			wheel.AddComponent<WheelComponent>();
 			Set(new GameObject("BattleEffectManager").AddComponent<BattleEffectManager>(), "m_WheelEffectRoot", wheel.transform);
 			new GameObject("ActiveSkillEffectList");
 			new GameObject("HeroTeam").AddComponent<HeroTeamComponent>();
@@ -81,7 +82,7 @@ namespace GalriVo.Inverse.Example
 		}
 
 		/// <summary>
-		/// The active team, each member set up on a hero cell in slots 0, 1, 2...
+		/// The active team, member i seated by the wheel in slot i.
 		/// </summary>
 		public static List<HeroComponent> SeatTeam()
 		{
@@ -90,18 +91,9 @@ namespace GalriVo.Inverse.Example
 			TeamInfo.MemberInfo[] members = HeroTeamComponent.Current.TeamInfoObject.TeamMemberArray;
 			for (int i = 0; i < members.Length; ++i)
 			{
-				heroes.Add(SeatHero(members[i], i));
+				heroes.Add(WheelComponent.Current.AddHeroCell(members[i], false, i).HeroCellComponent.HeroComponent);
 			}
 			return heroes;
-		}
-
-		public static HeroComponent SeatHero(TeamInfo.MemberInfo member, int slotIndex)
-		{
-			GameObject cell = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/HeroCell"), GameObject.Find("Wheel").transform);
-			cell.transform.localPosition = Quaternion.AngleAxis(slotIndex * 36.0f, Vector3.forward) * new Vector3(2.0f, 0.0f, 0.0f);
-			HeroComponent hero = cell.GetComponent<HeroCellComponent>().HeroComponent;
-			hero.SetupHero(member);
-			return hero;
 		}
 
 		public static MonsterComponent SpawnMonster(int monsterID, Vector3 position)
