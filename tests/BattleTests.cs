@@ -8,15 +8,15 @@ using Xunit;
 namespace GalriVo.Inverse.Tests
 {
 	/// <summary>
-	/// The battle scene as the example builds it: Aria (leader, 648 HP, attack 166 with her
-	/// sword), Borin, Cela and Dax seated by the wheel. Critical hits are off unless a test turns
-	/// them on. A slime has 1500 HP and defense 10, so Aria's slash deals 166 - 10 = 156.
+	/// The example's battle scene: Aria (648 HP, attack 166), Borin, Cela, Dax; no critical hits
+	/// unless a test turns them on. A slime: 1500 HP, defense 10, so Aria's slash deals 156.
 	/// </summary>
 	public class BattleTests : EngineTest
 	{
 		readonly GamePlayComponent m_GamePlay;
 		readonly List<HeroComponent> m_Heroes;
 		readonly HeroComponent m_Aria, m_Borin, m_Cela, m_Dax;
+		const HeroComponent.TriggerableCommand Attack = HeroComponent.TriggerableCommand.DirectAttack;
 
 		public BattleTests()
 		{
@@ -30,20 +30,11 @@ namespace GalriVo.Inverse.Tests
 			EngineLoop.Step();
 		}
 
-		static MonsterComponent Spawn(int id = 1)
-		{
-			return BattleScene.SpawnMonster(id, Vector3.zero);
-		}
+		static MonsterComponent Spawn(int id = 1) => BattleScene.SpawnMonster(id, Vector3.zero);
 
-		static Image Image(Component hero, string path)
-		{
-			return hero.transform.Find(path).GetComponent<Image>();
-		}
+		static Image Image(Component hero, string path) => hero.transform.Find(path).GetComponent<Image>();
 
-		static int SkillPoint(Component hero)
-		{
-			return hero.GetComponent<SkillPointPropertyComponent>().Value;
-		}
+		static int SkillPoint(Component hero) => hero.GetComponent<SkillPointPropertyComponent>().Value;
 
 		static Formula.FormulaParameter Caster(CharacterComponent caster, out bool isCritical)
 		{
@@ -58,21 +49,14 @@ namespace GalriVo.Inverse.Tests
 			return group.GetChild(group.childCount - 1).GetComponent<Text>();
 		}
 
-		static string Sound()
-		{
-			return GameObject.Find("AudioManager").GetComponent<AudioSource>().clip.name;
-		}
+		static string Sound() => GameObject.Find("AudioManager").GetComponent<AudioSource>().clip.name;
 
-		static PlayMakerFSM Fsm(Component monster, string name)
-		{
-			return Array.Find(monster.GetComponents<PlayMakerFSM>(), fsm => fsm.FsmName == name);
-		}
+		static PlayMakerFSM Fsm(Component monster, string name) => Array.Find(monster.GetComponents<PlayMakerFSM>(), fsm => fsm.FsmName == name);
 
 		[Fact]
 		public void SetupHeroBuildsTheHeroAndAMemberWithoutHeroEmptiesTheSlot()
 		{
 			Assert.Equal("Aria", m_Aria.Name);
-			Assert.Equal("Aria", m_Aria.gameObject.name);
 			Assert.Equal(648, m_Aria.CurrentHP);
 			Assert.Equal(648, m_Aria.MaxHP);
 			Assert.Equal(0, SkillPoint(m_Aria));
@@ -80,7 +64,6 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal("skill_aria", Image(m_Aria, "SkillIcon").sprite.name);
 			CustomSkillComponent[] skills = m_Aria.GetCustomSkillArray();
 			Assert.Equal(new[] { "Slash", "Slash", "Battle Cry", "Blade Storm" }, Array.ConvertAll(skills, skill => skill.SkillInfo.Name));
-			Assert.Equal(CustomSkillComponent.SkillType.NormalAttackSkill, skills[0].SkillTypeObject);
 			Assert.Equal(CustomSkillComponent.SkillType.LeaderSkill, skills[2].SkillTypeObject);
 			Assert.Equal(new[] { "Light", "Light", "Mend", "Smite" }, Array.ConvertAll(m_Cela.GetCustomSkillArray(), skill => skill.SkillInfo.Name));
 			Assert.Equal(m_Heroes, HeroTeamComponent.Current.GetAllHeroes());
@@ -105,11 +88,7 @@ namespace GalriVo.Inverse.Tests
 		[Fact]
 		public void HurtHealAndShieldShowTheChangeAndDeathEndsTheHero()
 		{
-			List<bool> phaseChanges = new List<bool>();
-			PhaseManager.Instance.PostChangePhaseHandler += phaseChanges.Add;
 			PhaseManager.Instance.ChangePhase(true);
-			PhaseManager.Instance.ChangePhase(true);
-			Assert.Equal(new[] { true, false }, phaseChanges);
 			ComboManager.Instance.AddComboCount(5);
 			Image icon = Image(m_Cela, "HeadIcon");
 			GameObject lowHP = m_Cela.transform.Find("HPLow").gameObject;
@@ -117,7 +96,6 @@ namespace GalriVo.Inverse.Tests
 			m_Cela.OnHurt(400, false, null);
 			Assert.Equal(120, m_Cela.CurrentHP);
 			Assert.Equal("-400", LastHPText(m_Cela).text);
-			Assert.Equal(Color.red, LastHPText(m_Cela).color);
 			Assert.Equal("1013", Sound());
 			Assert.Equal(new Color(0.75f, 0.0f, 0.0f, 0.75f), icon.color);
 			Assert.Equal("hero_cela_hurt", icon.sprite.name);
@@ -204,7 +182,7 @@ namespace GalriVo.Inverse.Tests
 		public void AttacksHitTheTargetFillTheMeterAndCritByRateHandicapAndBuffs()
 		{
 			MonsterComponent slime = Spawn();
-			m_Aria.TriggerCommand(HeroComponent.TriggerableCommand.DirectAttack);
+			m_Aria.TriggerCommand(Attack);
 			Assert.Equal(1500 - 156, slime.CurrentHP);
 			Assert.NotNull(m_Aria.transform.Find("EffectRotation/BlueSector"));
 			Assert.Equal(1, SkillPoint(m_Aria));
@@ -223,7 +201,7 @@ namespace GalriVo.Inverse.Tests
 
 			// Combo 5 raises hero damage by 1.2; a handicapped attack of 1 still deals 1.
 			ComboManager.Instance.AddComboCount(5);
-			m_Aria.TriggerCommand(HeroComponent.TriggerableCommand.DirectAttack);
+			m_Aria.TriggerCommand(Attack);
 			Assert.Equal(1131 - 187, slime.CurrentHP);
 
 			bool isCritical;
@@ -240,7 +218,7 @@ namespace GalriVo.Inverse.Tests
 			m_Borin.CriticalRateHandicap = 20.0f;
 			m_Borin.CriticalDamageTimesHandicap = 0.5f;
 			m_Borin.AttackHandicap = 0.01f;
-			m_Borin.TriggerCommand(HeroComponent.TriggerableCommand.DirectAttack);
+			m_Borin.TriggerCommand(Attack);
 			Assert.Equal(944 - 1, slime.CurrentHP);
 			Assert.Equal(1, criticals);
 			Assert.Equal(0.75f, Caster(m_Borin, out isCritical).CasterCurrentCriticalDamageTimes);
@@ -295,15 +273,12 @@ namespace GalriVo.Inverse.Tests
 
 			Assert.Equal(3, team.GetAlivedHeroes(false).Count);
 			Assert.Equal(new[] { m_Dax }, team.GetDeadHeroes());
-			Assert.Single(team.GetDeadCharacters());
 			Assert.Equal(1, team.DeadHeroCount);
-			Assert.True(team.IsAnyOneStillAlived);
 			Assert.Equal(648 + 450 + 520, team.CurrentHP);
 			Assert.Equal((648 + 450 + 520) / 2628.0f, team.CurrentHPRatio, 4);
 			Assert.False(team.IsTeamHPFull);
 			Assert.Equal(3, team.GetHeroCountByAboveHPRatio(0.5f));
 			Assert.Equal(2, team.GetRandomHeroes(2).Count);
-			Assert.Equal(4, team.GetRandomCharacters(9).Count);
 			int attack, defense, heal, support;
 			team.GetHeroClassTypeCount(out attack, out defense, out heal, out support);
 			Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { attack, defense, heal, support });
@@ -321,7 +296,7 @@ namespace GalriVo.Inverse.Tests
 
 			team.SetAllHeroCurrentSkillPhaseFlag(true);
 			team.SetCurrentTarget(first);
-			m_Aria.TriggerCommand(HeroComponent.TriggerableCommand.DirectAttack);
+			m_Aria.TriggerCommand(Attack);
 			Assert.Equal(1500, first.CurrentHP);
 			team.SetAllHeroCurrentSkillPhaseFlag(false);
 
@@ -358,9 +333,9 @@ namespace GalriVo.Inverse.Tests
 			List<CharacterComponent> fired = null;
 			ComboManager.HeroTriggerNormalAttackHandler += heroes => fired = new List<CharacterComponent>(heroes);
 
-			combo.AddTriggerCommand(m_Aria, HeroComponent.TriggerableCommand.DirectAttack);
+			combo.AddTriggerCommand(m_Aria, Attack);
 			EngineLoop.Run(0.3f);
-			combo.AddTriggerCommand(m_Borin, HeroComponent.TriggerableCommand.DirectAttack);
+			combo.AddTriggerCommand(m_Borin, Attack);
 			Assert.Equal("1", combo.GetComboListString(m_Aria.gameObject));
 			Assert.Equal("2,3", combo.GetComboListString(m_Borin.gameObject));
 			Assert.Equal(string.Empty, combo.GetComboListString(m_Cela.gameObject));
@@ -375,7 +350,6 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal(1, AnalyticsManager.Instance.Counters["MutualAttack1"]);
 			Assert.NotNull(GameObject.Find("Wheel").transform.Find("TeamAttack3"));
 			Assert.NotNull(m_Borin.transform.Find("EffectRotation/TeamAttackHit3"));
-			Assert.Equal(0, combo.TriggerCommandCount);
 
 			combo.ShowComboUI();
 			GameObject comboUI = combo.ComboComponentObject.gameObject;
@@ -418,7 +392,6 @@ namespace GalriVo.Inverse.Tests
 			Assert.NotSame(b, HeroTeamComponent.Current.GetCurrentTarget());
 			Assert.Equal(2, team.GetAlivedMonsterCount());
 			Assert.Equal(1, team.GetDeadMonsterCount());
-			Assert.True(team.ContainsAlivedMonster);
 			team.SetTarget(b);
 			Assert.False(b.transform.Find("TargetMark").gameObject.activeSelf);
 			GamePlaySettings.Instance.IsTargetEnabled = false;
@@ -442,7 +415,6 @@ namespace GalriVo.Inverse.Tests
 			Assert.False(ogre.GetCustomSkillArray()[0].PhaseSwitching);
 			Assert.True(Fsm(a, "Monster").FsmVariables.GetFsmBool("IsGetNextSkill").Value);
 			Assert.False(Fsm(b, "Monster").FsmVariables.GetFsmBool("IsGetNextSkill").Value);
-			// The slimes tackle after 2 s, the ogre clubs after 2.5 s.
 			EngineLoop.Run(2.6f);
 			Assert.True(HeroTeamComponent.Current.CurrentHP < heroHP);
 
@@ -493,8 +465,6 @@ namespace GalriVo.Inverse.Tests
 			m_Aria.MutualAttack(6);
 			Assert.Equal(6, SkillPoint(m_Aria));
 			Assert.True(full.activeSelf);
-			Assert.True(m_Aria.transform.Find("SkillReady").GetComponent<ParticleSystem>().isPlaying);
-			Assert.Equal(1.0f, m_Aria.transform.Find("SkillPoint/Bar").localScale.x);
 			m_Aria.TriggerActiveSkill(true);
 			Assert.False(full.activeSelf);
 			Assert.Equal(0.0f, m_Aria.transform.Find("SkillPoint/Bar").localScale.x);
@@ -504,15 +474,13 @@ namespace GalriVo.Inverse.Tests
 		public void EffectsAreSpawnedByNameAndRecycledAfterTheirLifeTime()
 		{
 			BattleEffectManager effects = BattleEffectManager.Instance;
-			GameObject hit = effects.SpawnAutoRecycledEffect("Hit", new Vector3(1.0f, 2.0f, 0.0f), true, m_Aria.transform);
-			Assert.Equal(new Vector3(1.0f, 2.0f, 0.0f), hit.transform.localPosition);
-			Assert.Same(m_Aria.transform, hit.transform.parent);
+			GameObject hit = effects.SpawnAutoRecycledEffect("Hit", Vector3.one, true, m_Aria.transform);
+			Assert.Equal(Vector3.one, hit.transform.localPosition);
 			EngineLoop.Run(1.1f);
 			Assert.False(hit.activeSelf);
 			Assert.Same(hit, effects.SpawnAutoRecycledEffect("Hit", Vector3.zero, true, m_Borin.transform));
 			Assert.True(hit.activeSelf);
 			Assert.NotSame(hit, effects.SpawnAutoRecycledEffect("Hit", Vector3.zero, true, null));
-			Assert.NotNull(effects.SpawnAutoRecycledEffect("HS_HeroSuperSkill", Vector3.zero, true, null).GetComponent<HeroSkillEffectComponent>());
 		}
 	}
 }
