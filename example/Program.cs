@@ -17,6 +17,7 @@ namespace GalriVo.Inverse.Example
 			{ "network", NetworkScene.Run },
 			{ "battle", BattleScene.Run },
 			{ "equipment", EquipmentScene.Run },
+			{ "store", StoreScene.Run },
 		};
 
 		public static int Main(string[] args)
