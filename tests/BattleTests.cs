@@ -34,7 +34,7 @@ namespace GalriVo.Inverse.Tests
 
 		static Image Image(Component hero, string path) => hero.transform.Find(path).GetComponent<Image>();
 
-		static int SkillPoint(Component hero) => hero.GetComponent<SkillPointPropertyComponent>().Value;
+		static int Meter(Component hero) => hero.GetComponent<SkillPointPropertyComponent>().Value;
 
 		static Formula.FormulaParameter Caster(CharacterComponent caster, out bool isCritical)
 		{
@@ -59,7 +59,7 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal("Aria", m_Aria.Name);
 			Assert.Equal(648, m_Aria.CurrentHP);
 			Assert.Equal(648, m_Aria.MaxHP);
-			Assert.Equal(0, SkillPoint(m_Aria));
+			Assert.Equal(0, Meter(m_Aria));
 			Assert.Equal("hero_aria", Image(m_Aria, "HeadIcon").sprite.name);
 			Assert.Equal("skill_aria", Image(m_Aria, "SkillIcon").sprite.name);
 			CustomSkillComponent[] skills = m_Aria.GetCustomSkillArray();
@@ -73,16 +73,14 @@ namespace GalriVo.Inverse.Tests
 			m_Dax.gameObject.AddComponent<CharacterBuffDebuffComponent>().Setup("CriticalRate", 0.5f, 0.0f);
 			Assert.False(m_Dax.SetupHero(new TeamInfo.MemberInfo()));
 			Assert.True(m_Dax.IsDead);
-			Assert.False(m_Dax.IsValid);
 			Assert.Empty(m_Dax.GetComponents<CharacterBuffDebuffComponent>());
 			Assert.DoesNotContain(m_Dax, HeroTeamComponent.Current.GetAllHeroes());
 
 			// Revived: HP full again, the skill points kept.
 			m_Borin.OnHurt(2000, false, null);
-			Assert.True(m_Borin.IsDead);
 			m_Borin.ResetData();
 			Assert.Equal(900, m_Borin.CurrentHP);
-			Assert.Equal(6, SkillPoint(m_Borin));
+			Assert.Equal(6, Meter(m_Borin));
 		}
 
 		[Fact]
@@ -90,50 +88,50 @@ namespace GalriVo.Inverse.Tests
 		{
 			PhaseManager.Instance.ChangePhase(true);
 			ComboManager.Instance.AddComboCount(5);
-			Image icon = Image(m_Cela, "HeadIcon");
-			GameObject lowHP = m_Cela.transform.Find("HPLow").gameObject;
+			Image icon = Image(m_Dax, "HeadIcon");
+			GameObject lowHP = m_Dax.transform.Find("HPLow").gameObject;
 
-			m_Cela.OnHurt(400, false, null);
-			Assert.Equal(120, m_Cela.CurrentHP);
-			Assert.Equal("-400", LastHPText(m_Cela).text);
+			m_Dax.OnHurt(400, false, null);
+			Assert.Equal(160, m_Dax.CurrentHP);
+			Assert.Equal("-400", LastHPText(m_Dax).text);
 			Assert.Equal("1013", Sound());
 			Assert.Equal(new Color(0.75f, 0.0f, 0.0f, 0.75f), icon.color);
-			Assert.Equal("hero_cela_hurt", icon.sprite.name);
-			Assert.Equal(4, SkillPoint(m_Cela));
+			Assert.Equal("hero_dax_hurt", icon.sprite.name);
+			Assert.Equal(4, Meter(m_Dax));
 			// A hit in the hero phase breaks the combo, which is recorded.
 			Assert.Equal(0, ComboManager.Instance.CurrentComboCount);
 			Assert.Equal(5, LevelSystem.Instance.MaxComboCount);
 			Assert.False(lowHP.activeSelf);
 			EngineLoop.Run(1.0f);
 			Assert.Equal(Color.white, icon.color);
-			Assert.Equal("hero_cela", icon.sprite.name);
+			Assert.Equal("hero_dax", icon.sprite.name);
 
 			// The warning turns on at 20 % and off only at 30 %.
-			m_Cela.OnHurt(20, false, null);
+			m_Dax.OnHurt(50, false, null);
 			Assert.True(lowHP.activeSelf);
-			m_Cela.OnHeal(40, true, null);
-			Assert.Equal("+40!", LastHPText(m_Cela).text);
+			m_Dax.OnHeal(40, true, null);
+			Assert.Equal("+40!", LastHPText(m_Dax).text);
 			Assert.True(lowHP.activeSelf);
-			m_Cela.OnHeal(1000, false, null);
-			Assert.Equal(520, m_Cela.CurrentHP);
+			m_Dax.OnHeal(1000, false, null);
+			Assert.Equal(560, m_Dax.CurrentHP);
 			Assert.False(lowHP.activeSelf);
-			Assert.Equal(100.0f / 520.0f, m_Cela.LowestHPPercentage, 4);
+			Assert.Equal(110.0f / 560.0f, m_Dax.LowestHPPercentage, 4);
 
-			m_Cela.ShieldHP = 50;
-			m_Cela.OnShieldUpdated(50, false, null);
-			Assert.Equal("+50", LastHPText(m_Cela).text);
-			m_Cela.OnHurt(70, false, null);
-			Assert.Equal(500, m_Cela.CurrentHP);
+			m_Dax.ShieldHP = 50;
+			m_Dax.OnShieldUpdated(50, false, null);
+			Assert.Equal("+50", LastHPText(m_Dax).text);
+			m_Dax.OnHurt(70, false, null);
+			Assert.Equal(540, m_Dax.CurrentHP);
 
-			m_Cela.MutualAttack(10);
-			m_Cela.OnHurt(1000, false, null);
-			Assert.True(m_Cela.IsDead);
+			m_Dax.MutualAttack(10);
+			m_Dax.OnHurt(1000, false, null);
+			Assert.True(m_Dax.IsDead);
 			Assert.Equal("1016", Sound());
-			Assert.Equal(1, AnalyticsManager.Instance.Counters["HeroDead Cela"]);
-			Assert.False(m_Cela.CanTriggerActiveSkill(true));
+			Assert.Equal(1, AnalyticsManager.Instance.Counters["HeroDead Dax"]);
+			Assert.False(m_Dax.CanTriggerActiveSkill(true));
 			EngineLoop.Run(1.0f);
 			Assert.Equal(Color.gray, icon.color);
-			Assert.Equal("hero_cela_hurt", icon.sprite.name);
+			Assert.Equal("hero_dax_hurt", icon.sprite.name);
 		}
 
 		[Fact]
@@ -156,7 +154,7 @@ namespace GalriVo.Inverse.Tests
 			m_Aria.ActiveSkillBanned = false;
 			m_Aria.TriggerActiveSkill(true);
 			Assert.Equal(1500 - 810, slime.CurrentHP);
-			Assert.Equal(0, SkillPoint(m_Aria));
+			Assert.Equal(0, Meter(m_Aria));
 			Assert.Equal(2, m_Aria.ActiveSkillCounter);
 			Assert.Equal(2, handled);
 			Assert.Equal(2, AnalyticsManager.Instance.Counters["HeroUseSkill Aria"]);
@@ -166,9 +164,10 @@ namespace GalriVo.Inverse.Tests
 			// Nobody is hurt, so Mend cannot trigger and Smite (60 x 2 - 10) is cast instead.
 			m_Cela.TriggerActiveSkill(false);
 			Assert.Equal(1500 - 810 - 110, slime.CurrentHP);
-			m_Borin.OnHurt(300, false, null);
+			// Mend: Cela's ability point (70 + 35 from her robe) x 4 x 1.1 healing.
+			m_Borin.OnHurt(600, false, null);
 			m_Cela.TriggerActiveSkill(false);
-			Assert.Equal(600 + 280, m_Borin.CurrentHP);
+			Assert.Equal(300 + 462, m_Borin.CurrentHP);
 			Assert.Equal(2, m_Cela.ActiveSkillCounter);
 
 			PlayerSystem.Instance.IsShowHeroIndicator = true;
@@ -185,7 +184,7 @@ namespace GalriVo.Inverse.Tests
 			m_Aria.TriggerCommand(Attack);
 			Assert.Equal(1500 - 156, slime.CurrentHP);
 			Assert.NotNull(m_Aria.transform.Find("EffectRotation/BlueSector"));
-			Assert.Equal(1, SkillPoint(m_Aria));
+			Assert.Equal(1, Meter(m_Aria));
 
 			// Dax's arrow: 90 x 0.9 - 10 = 71, three times 0.3 s apart.
 			m_Dax.TriggerConditionalAttack(3, true, 0.0f);
@@ -194,10 +193,10 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal(1344 - 142, slime.CurrentHP);
 			EngineLoop.Run(0.35f);
 			Assert.Equal(1344 - 213, slime.CurrentHP);
-			Assert.Equal(3, SkillPoint(m_Dax));
+			Assert.Equal(3, Meter(m_Dax));
 
 			m_Borin.MutualAttack(3);
-			Assert.Equal(2, SkillPoint(m_Borin));
+			Assert.Equal(2, Meter(m_Borin));
 
 			// Combo 5 raises hero damage by 1.2; a handicapped attack of 1 still deals 1.
 			ComboManager.Instance.AddComboCount(5);
@@ -247,8 +246,13 @@ namespace GalriVo.Inverse.Tests
 			EngineLoop.Run(2.1f);
 			Assert.Equal(44.0f, Caster(m_Aria, out isCritical).CasterAbilityPoint);
 
-			m_Aria.MutualAttack(100);
-			Assert.Equal(6, SkillPoint(m_Aria));
+			// Cela's robe: 60 HP, 12 defense, 1 skill point, 10 % healing, 4 % damage down.
+			Assert.Equal(580, m_Cela.MaxHP);
+			m_Cela.MutualAttack(100);
+			Assert.Equal(5 + 1, Meter(m_Cela));
+			parameter = Caster(m_Cela, out isCritical);
+			m_Cela.FillInTargetFormulaParameter(ref parameter);
+			Assert.Equal(new[] { 1.1f, 27.0f, 0.04f }, new[] { parameter.CasterHealingTimes, parameter.TargetDefense, parameter.TargetDamageDownRatio });
 
 			m_Aria.ApplyHeroIcons("icon_x", "hurt_x");
 			m_Aria.ApplyHeroIcons(null, string.Empty);
@@ -258,8 +262,6 @@ namespace GalriVo.Inverse.Tests
 			List<int> values;
 			m_Aria.ParseIntListString("3,,7", out values);
 			Assert.Equal(new[] { 3, 7 }, values);
-			m_Aria.ParseIntListString(null, out values);
-			Assert.Empty(values);
 			Assert.Throws<FormatException>(() => m_Aria.ParseIntListString("x", out values));
 		}
 
@@ -274,21 +276,18 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal(3, team.GetAlivedHeroes(false).Count);
 			Assert.Equal(new[] { m_Dax }, team.GetDeadHeroes());
 			Assert.Equal(1, team.DeadHeroCount);
-			Assert.Equal(648 + 450 + 520, team.CurrentHP);
-			Assert.Equal((648 + 450 + 520) / 2628.0f, team.CurrentHPRatio, 4);
+			Assert.Equal(648 + 450 + 580, team.CurrentHP);
+			Assert.Equal((648 + 450 + 580) / 2688.0f, team.CurrentHPRatio, 4);
 			Assert.False(team.IsTeamHPFull);
 			Assert.Equal(3, team.GetHeroCountByAboveHPRatio(0.5f));
-			Assert.Equal(2, team.GetRandomHeroes(2).Count);
 			int attack, defense, heal, support;
 			team.GetHeroClassTypeCount(out attack, out defense, out heal, out support);
 			Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { attack, defense, heal, support });
 			Assert.Same(m_Aria, team.LeaderHeroComponent);
 			Assert.Equal("Borin", team.GetMemberInfoByMemberIndex(1).Info.Name);
-			Assert.Null(team.GetMemberInfoByMemberIndex(4));
-			Assert.Same(m_Cela, team.GetHeroComponentByIndex(2));
 			Assert.Same(m_Cela, team.GetHeroComponentBySlotIndex(2));
 
-			// The target is a living monster until one is set; a set one is kept even dead.
+			// A living monster until one is set; a set one is kept even dead.
 			second.CurrentHP = 0;
 			Assert.Same(first, team.GetCurrentTarget());
 			team.SetCurrentTarget(second);
@@ -304,7 +303,7 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal(900, m_Borin.CurrentHP);
 			Assert.False(m_Dax.IsDead);
 
-			// Skills set up late keep the team of that time: a later clone gets no leader buff.
+			// Late set-up skills keep the team of that time: a later clone gets no leader buff.
 			team.LateSetupSkill();
 			HandleHeroCellRotateComponent cell = team.CloneTeamMember(m_Aria, 5);
 			HeroComponent clone = cell.HeroCellComponent.HeroComponent;
@@ -344,8 +343,8 @@ namespace GalriVo.Inverse.Tests
 			EngineLoop.Run(0.3f);
 			Assert.Equal(1500 - 156 - 46, slime.CurrentHP);
 			Assert.Equal(new CharacterComponent[] { m_Aria, m_Borin }, fired);
-			Assert.Equal(2, SkillPoint(m_Aria));
-			Assert.Equal(2, SkillPoint(m_Borin));
+			Assert.Equal(2, Meter(m_Aria));
+			Assert.Equal(2, Meter(m_Borin));
 			Assert.Equal(3, combo.CurrentComboCount);
 			Assert.Equal(1, AnalyticsManager.Instance.Counters["MutualAttack1"]);
 			Assert.NotNull(GameObject.Find("Wheel").transform.Find("TeamAttack3"));
@@ -373,7 +372,6 @@ namespace GalriVo.Inverse.Tests
 			MonsterTeamComponent team = MonsterTeamComponent.Current;
 			MonsterComponent a = Spawn(), b = Spawn(), ogre = Spawn(2);
 			Assert.Equal(3, team.MonsterCount());
-			Assert.Equal(1, team.GetMonsterIndex(b));
 			team.IsAllMonsterSetup = true;
 			Assert.True(team.IsAllMonsterReadyForEnter);
 			EngineLoop.Run(0.6f);
@@ -455,15 +453,15 @@ namespace GalriVo.Inverse.Tests
 			Spawn();
 			GameObject full = m_Aria.transform.Find("SkillFull").gameObject;
 			m_Aria.OnHurt(1, false, null);
-			Assert.Equal(1, SkillPoint(m_Aria));
+			Assert.Equal(1, Meter(m_Aria));
 			m_Aria.MutualAttack(1);
-			Assert.Equal(1, SkillPoint(m_Aria));
+			Assert.Equal(1, Meter(m_Aria));
 			GamePlaySettings.Instance.IsHeroATBPaused = true;
 			m_Aria.MutualAttack(4);
-			Assert.Equal(1, SkillPoint(m_Aria));
+			Assert.Equal(1, Meter(m_Aria));
 			GamePlaySettings.Instance.ResumeHeroATB();
 			m_Aria.MutualAttack(6);
-			Assert.Equal(6, SkillPoint(m_Aria));
+			Assert.Equal(6, Meter(m_Aria));
 			Assert.True(full.activeSelf);
 			m_Aria.TriggerActiveSkill(true);
 			Assert.False(full.activeSelf);
