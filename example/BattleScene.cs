@@ -20,7 +20,7 @@ namespace GalriVo.Inverse.Example
 			SpawnMonster(1, new Vector3(-2.0f, 3.0f, 0.0f));
 			SpawnMonster(2, new Vector3(0.0f, 3.0f, 0.0f));
 			SpawnMonster(1, new Vector3(2.0f, 3.0f, 0.0f));
-			Start();
+			StartBattle();
 
 			// Each second the player docks one to three heroes on sectors: one combo batch.
 			for (int second = 1; second <= 120 && !gamePlay.Win && !gamePlay.Lose; ++second)
@@ -113,7 +113,7 @@ namespace GalriVo.Inverse.Example
 		/// The wave is ready: skills that refer to the team, the leader's and the equipment's skills,
 		/// then the player's first tap starts the hero phase.
 		/// </summary>
-		public static void Start()
+		public static void StartBattle()
 		{
 			HeroTeamComponent.Current.LateSetupSkill();
 			HeroTeamComponent.Current.CastLeaderSkill();

@@ -111,7 +111,7 @@ namespace GalriVo.Inverse
 				target.FillInTargetFormulaParameter(ref parameter);
 
 				string result = CastOn(target, parameter, isCritical);
-				results.Add(string.Format("{0} {1}{2} ({3}/{4})", target.name, result, isCritical ? "!" : string.Empty, target.CurrentHP, target.MaxHP));
+				results.Add(string.Format("{0} {1} ({2}/{3})", target.name, result, target.CurrentHP, target.MaxHP));
 
 				if (!string.IsNullOrEmpty(m_SkillInfo.Effect))
 				{
@@ -130,21 +130,22 @@ namespace GalriVo.Inverse
 		private string CastOn(CharacterComponent target, Formula.FormulaParameter parameter, bool isCritical)
 		{
 			int amount = 0;
+			string mark = isCritical ? "!" : string.Empty;
 			switch (m_SkillInfo.Kind)
 			{
 				case CustomSkillInfo.SkillKind.Damage:
 					amount = Formula.Damage(parameter);
 					target.OnHurt(amount, isCritical, this);
-					return "-" + amount;
+					return "-" + amount + mark;
 				case CustomSkillInfo.SkillKind.Heal:
 					amount = Formula.Recovery(parameter);
 					target.OnHeal(amount, isCritical, this);
-					return "+" + amount;
+					return "+" + amount + mark;
 				case CustomSkillInfo.SkillKind.Shield:
 					amount = Formula.Recovery(parameter);
 					target.ShieldHP += amount;
 					target.OnShieldUpdated(amount, isCritical, this);
-					return "shield " + amount;
+					return "shield " + amount + mark;
 				case CustomSkillInfo.SkillKind.Buff:
 					target.gameObject.AddComponent<CharacterBuffDebuffComponent>().Setup(m_SkillInfo.Stat, m_SkillInfo.Value, m_SkillInfo.Duration);
 					return m_SkillInfo.Stat + " " + m_SkillInfo.Value;
@@ -155,7 +156,7 @@ namespace GalriVo.Inverse
 		/// <summary>
 		/// The living targets of the skill's rule.
 		/// </summary>
-		public List<CharacterComponent> GetTargets()
+		private List<CharacterComponent> GetTargets()
 		{
 			List<CharacterComponent> targets = new List<CharacterComponent>();
 			List<CharacterComponent> allies = GetAllies().FindAll(ally => (null != ally) && !ally.IsDead);

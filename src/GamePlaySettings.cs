@@ -36,17 +36,30 @@ namespace GalriVo.Inverse
 
 		public static bool IsExitingGamePlayScene;
 
+		private bool m_IsSetupWave;
+
 		public bool IsGameStarted { get; set; }
 		public bool IsGamePaused { get; set; }
-		public bool IsSetupWave { get; set; }
+
+		/// <summary>
+		/// Setting up a wave pauses the sector (gem) cooldown and the heroes' skill point gains;
+		/// the player's first tap resumes them, or the wave's end of set-up does.
+		/// </summary>
+		public bool IsSetupWave
+		{
+			get { return m_IsSetupWave; }
+			set
+			{
+				m_IsSetupWave = value;
+				IsGemCDPaused = value;
+				IsHeroATBPaused = value;
+			}
+		}
+
 		public bool IsWaitPlayerFirstInput { get; set; }
 		public bool IsManuallyCreateBlueSector { get; set; }
 		public bool IsTargetEnabled { get; set; }
 
-		/// <summary>
-		/// The sector (gem) cooldown and the heroes' skill point gains are paused while a wave is
-		/// set up, until the player's first tap.
-		/// </summary>
 		public bool IsGemCDPaused { get; set; }
 		public bool IsHeroATBPaused { get; set; }
 

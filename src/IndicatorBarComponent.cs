@@ -7,12 +7,9 @@ namespace GalriVo.Inverse
 	/// </summary>
 	public class IndicatorBarComponent : MonoBehaviour
 	{
-		public float Ratio { get; private set; }
-
 		public void SetRatio(float ratio)
 		{
-			Ratio = Mathf.Clamp01(ratio);
-			transform.localScale = new Vector3(Ratio, 1.0f, 1.0f);
+			transform.localScale = new Vector3(Mathf.Clamp01(ratio), 1.0f, 1.0f);
 		}
 	}
 }

@@ -23,9 +23,12 @@ namespace GalriVo.Inverse
 			get { return null != m_MonsterInfo; }
 		}
 
+		/// <summary>
+		/// Set up, with its skeleton read.
+		/// </summary>
 		public bool IsReadyForEnter
 		{
-			get { return (null != m_MonsterInfo) && m_AnimationController.HasEnterAnimation; }
+			get { return (null != m_MonsterInfo) && (null != m_AnimationController.Skeleton); }
 		}
 
 		public bool IsEnteredScene

@@ -456,7 +456,7 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal(1, Meter(m_Aria));
 			m_Aria.MutualAttack(1);
 			Assert.Equal(1, Meter(m_Aria));
-			GamePlaySettings.Instance.IsHeroATBPaused = true;
+			GamePlaySettings.Instance.IsSetupWave = true;
 			m_Aria.MutualAttack(4);
 			Assert.Equal(1, Meter(m_Aria));
 			GamePlaySettings.Instance.ResumeHeroATB();
