@@ -25,6 +25,11 @@ namespace GalriVo.Inverse.Example
 			// Each second the player docks one to three heroes on sectors: one combo batch.
 			for (int second = 1; second <= 120 && !gamePlay.Win && !gamePlay.Lose; ++second)
 			{
+				if (second % 5 == 0)
+				{
+					PrintHP();
+				}
+
 				List<HeroComponent> alive = HeroTeamComponent.Current.GetAlivedHeroes(false);
 				int count = UnityEngine.Random.Range(1, 4);
 				for (int i = 0; i < count && i < alive.Count; ++i)
@@ -43,11 +48,6 @@ namespace GalriVo.Inverse.Example
 					}
 				}
 				EngineLoop.Run(0.4f);
-
-				if (second % 5 == 0)
-				{
-					PrintHP();
-				}
 			}
 
 			PrintHP();
