@@ -62,10 +62,10 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal(0, Meter(m_Aria));
 			Assert.Equal("hero_aria", Image(m_Aria, "HeadIcon").sprite.name);
 			Assert.Equal("skill_aria", Image(m_Aria, "SkillIcon").sprite.name);
-			CustomSkillComponent[] skills = m_Aria.GetCustomSkillArray();
-			Assert.Equal(new[] { "Slash", "Slash", "Battle Cry", "Blade Storm" }, Array.ConvertAll(skills, skill => skill.SkillInfo.Name));
-			Assert.Equal(CustomSkillComponent.SkillType.LeaderSkill, skills[2].SkillTypeObject);
-			Assert.Equal(new[] { "Light", "Light", "Mend", "Smite" }, Array.ConvertAll(m_Cela.GetCustomSkillArray(), skill => skill.SkillInfo.Name));
+			Assert.Equal(new[] { "Slash", "Slash", "Battle Cry", "Blade Storm" }, Array.ConvertAll(m_Aria.GetCustomSkillArray(), skill => skill.SkillInfo.Name));
+			CustomSkillComponent[] skills = m_Cela.GetCustomSkillArray();
+			Assert.Equal(new[] { "Light", "Light", "Mend", "Smite", "Robe Ward" }, Array.ConvertAll(skills, skill => skill.SkillInfo.Name));
+			Assert.Equal(CustomSkillComponent.SkillType.EquipmentSkill, skills[4].SkillTypeObject);
 			Assert.Equal(m_Heroes, HeroTeamComponent.Current.GetAllHeroes());
 			Assert.True(m_Aria.transform.Find("LeaderMark").gameObject.activeSelf);
 			Assert.False(m_Borin.transform.Find("LeaderMark").gameObject.activeSelf);
@@ -161,10 +161,10 @@ namespace GalriVo.Inverse.Tests
 			HeroSkillEffectComponent effect = effectList.GetComponentInChildren<HeroSkillEffectComponent>();
 			Assert.Equal("skill_aria", Image(effect, "HeroImage").sprite.name);
 
-			// Nobody is hurt, so Mend cannot trigger and Smite (60 x 2 - 10) is cast instead.
+			// Nobody is hurt: Mend cannot trigger, Smite (60 x 2 - 10) is cast.
 			m_Cela.TriggerActiveSkill(false);
 			Assert.Equal(1500 - 810 - 110, slime.CurrentHP);
-			// Mend: Cela's ability point (70 + 35 from her robe) x 4 x 1.1 healing.
+			// Mend: Cela's ability point (70 + 35 robe) x 4 x 1.1.
 			m_Borin.OnHurt(600, false, null);
 			m_Cela.TriggerActiveSkill(false);
 			Assert.Equal(300 + 462, m_Borin.CurrentHP);
@@ -309,6 +309,7 @@ namespace GalriVo.Inverse.Tests
 			HeroComponent clone = cell.HeroCellComponent.HeroComponent;
 			team.CastLeaderSkill();
 			team.CastEquipmentSkillList();
+			Assert.Equal(63, m_Borin.ShieldHP);
 			Assert.Equal(70.0f, Caster(m_Borin, out bool isCritical).CasterAbilityPoint);
 			Assert.Empty(clone.GetComponents<CharacterBuffDebuffComponent>());
 			Assert.True(clone.IsClone);
