@@ -199,20 +199,6 @@ namespace GalriVo.Inverse.Example
 			monster.Enter();
 		}
 
-		/// <summary>
-		/// The wave is ready: skills that refer to the team, the leader's and the equipment's skills,
-		/// then the player's first tap starts the hero phase.
-		/// </summary>
-		public static void Start()
-		{
-			HeroTeamComponent.Current.LateSetupSkill();
-			HeroTeamComponent.Current.CastLeaderSkill();
-			HeroTeamComponent.Current.CastEquipmentSkillList();
-			GamePlaySettings.Instance.IsGameStarted = true;
-			PhaseManager.Instance.ChangePhase(true);
-			EngineLoop.Run(1.0f);
-		}
-
 		static void PrintHP()
 		{
 			List<string> hp = new List<string>();
