@@ -348,8 +348,8 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal(2, Meter(m_Borin));
 			Assert.Equal(3, combo.CurrentComboCount);
 			Assert.Equal(1, AnalyticsManager.Instance.Counters["MutualAttack1"]);
-			Assert.NotNull(GameObject.Find("Wheel").transform.Find("TeamAttack3"));
-			Assert.NotNull(m_Borin.transform.Find("EffectRotation/TeamAttackHit3"));
+			Assert.NotNull(GameObject.Find("Wheel").transform.Find("TeamAttack2"));
+			Assert.NotNull(m_Borin.transform.Find("EffectRotation/TeamAttackHit2"));
 
 			combo.ShowComboUI();
 			GameObject comboUI = combo.ComboComponentObject.gameObject;
