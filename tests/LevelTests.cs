@@ -345,7 +345,7 @@ namespace GalriVo.Inverse.Tests
 			Assert.False(m_Wheel.Sectors[4].IsShown);
 			Assert.Equal(1, ComboManager.Instance.TriggerCommandCount);
 			EngineLoop.Run(0.6f);
-			Assert.Equal(2, ComboManager.Instance.CurrentComboCount);
+			Assert.Equal(1, ComboManager.Instance.CurrentComboCount);
 			Assert.Single(MonsterTeamComponent.Current.MonsterList.FindAll(monster => monster.CurrentHP < monster.MaxHP));
 
 			// Let go over Cela's slot: Dax docks on the nearest free one, with no sector to attack.
