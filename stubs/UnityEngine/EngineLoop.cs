@@ -21,7 +21,6 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<Object> s_PendingDestroy = new List<Object>();
-		static readonly List<KeyValuePair<Object, double>> s_DelayedDestroy = new List<KeyValuePair<Object, double>>();
 		static string s_PendingScene;
 		static bool s_InFrame;
 		internal static int s_TemplateDepth;
@@ -33,7 +32,7 @@ namespace UnityEngine
 		// One frame: Start (once), Update, coroutines, LateUpdate, then the destroys asked for in the frame.
 		public static void Step(float deltaTime = 1f / 30f)
 		{
-			Time.s_DeltaTime = deltaTime * Time.timeScale;
+			Time.s_DeltaTime = deltaTime;
 			Time.s_Time += Time.s_DeltaTime;
 			Time.s_FrameCount++;
 			s_InFrame = true;
@@ -77,14 +76,6 @@ namespace UnityEngine
 				DestroyNow(s_PendingDestroy[i]);
 			}
 			s_PendingDestroy.Clear();
-			foreach (KeyValuePair<Object, double> pair in s_DelayedDestroy.ToArray())
-			{
-				if (pair.Value <= Time.s_Time)
-				{
-					s_DelayedDestroy.Remove(pair);
-					DestroyNow(pair.Key);
-				}
-			}
 			if (null != s_PendingScene)
 			{
 				string scene = s_PendingScene;
@@ -93,7 +84,6 @@ namespace UnityEngine
 			}
 			s_Objects.RemoveAll(o => o.m_Destroyed);
 			s_Behaviours.RemoveAll(b => b.m_Destroyed);
-			Input.EndFrame();
 		}
 
 		public static void Run(float seconds, float deltaTime = 1f / 30f)
@@ -151,11 +141,10 @@ namespace UnityEngine
 			s_Behaviours.Clear();
 			s_Coroutines.Clear();
 			s_PendingDestroy.Clear();
-			s_DelayedDestroy.Clear();
 			Time.Reset();
 			Random.InitState(Random.DefaultSeed);
 			Camera.s_Main = null;
-			Input.Reset();
+			Input.mousePosition = Vector3.zero;
 			PlayerPrefs.s_Data = null;
 			Resources.ClearCache();
 			SceneManagement.SceneManager.s_Name = "";
@@ -211,12 +200,9 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent attribute in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type required in attribute.m_Types)
+				if (null == go.GetComponent(attribute.m_Type))
 				{
-					if (null != required && null == go.GetComponent(required))
-					{
-						AddComponent(go, required, true);
-					}
+					AddComponent(go, attribute.m_Type, true);
 				}
 			}
 		}
@@ -296,17 +282,13 @@ namespace UnityEngine
 		}
 
 		// Inside a frame a destroy waits for the frame's end, as in Unity; from the host it happens at once.
-		internal static void Destroy(Object obj, float delay)
+		internal static void Destroy(Object obj)
 		{
 			if (Object.IsNull(obj))
 			{
 				return;
 			}
-			if (delay > 0f)
-			{
-				s_DelayedDestroy.Add(new KeyValuePair<Object, double>(obj, Time.s_Time + delay));
-			}
-			else if (!s_InFrame)
+			if (!s_InFrame)
 			{
 				DestroyNow(obj);
 			}
@@ -452,7 +434,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static bool Message(GameObject go, string name, object value, bool broadcast)
+		internal static bool Message(GameObject go, string name, object value)
 		{
 			bool received = false;
 			foreach (Component c in go.m_Components.ToArray())
@@ -473,16 +455,6 @@ namespace UnityEngine
 					ParameterInfo[] parameters = method.GetParameters();
 					Type type = parameters.Length > 0 ? parameters[0].ParameterType : null;
 					Call(c, method, null == type ? null : new object[] { value ?? (type.IsValueType ? Activator.CreateInstance(type) : null) });
-				}
-			}
-			if (broadcast)
-			{
-				foreach (Transform child in go.m_Transform.m_Children.ToArray())
-				{
-					if (child.m_GameObject.activeInHierarchy)
-					{
-						received |= Message(child.m_GameObject, name, value, true);
-					}
 				}
 			}
 			return received;
@@ -528,27 +500,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds)
 		{
 			m_Seconds = seconds;
-		}
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	// Waits while keepWaiting is true; as an enumerator it runs like a nested routine.
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-
-		public object Current { get { return null; } }
-
-		public bool MoveNext()
-		{
-			return keepWaiting;
-		}
-
-		public void Reset()
-		{
 		}
 	}
 
@@ -629,13 +580,10 @@ namespace UnityEngine
 		internal static double s_Time;
 		internal static float s_DeltaTime;
 		internal static int s_FrameCount;
-		static float s_TimeScale = 1f;
 
 		public static float time { get { return (float)s_Time; } }
 
 		public static float deltaTime { get { return s_DeltaTime; } }
-
-		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Math.Max(0f, value); } }
 
 		public static int frameCount { get { return s_FrameCount; } }
 
@@ -644,40 +592,13 @@ namespace UnityEngine
 			s_Time = 0;
 			s_DeltaTime = 0f;
 			s_FrameCount = 0;
-			s_TimeScale = 1f;
 		}
 	}
 
-	// Mouse state is set by the host; a button's Down/Up holds for the next frame only.
+	// The mouse position is set by the host.
 	public static class Input
 	{
-		static readonly bool[] s_Held = new bool[3];
-		static readonly bool[] s_Down = new bool[3];
-		static readonly bool[] s_Up = new bool[3];
-
 		public static Vector3 mousePosition { get; set; }
-
-		public static bool GetMouseButton(int button)
-		{
-			return s_Held[button];
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			return s_Down[button];
-		}
-
-		public static bool GetMouseButtonUp(int button)
-		{
-			return s_Up[button];
-		}
-
-		public static void SetMouseButton(int button, bool pressed)
-		{
-			s_Down[button] |= pressed && !s_Held[button];
-			s_Up[button] |= !pressed && s_Held[button];
-			s_Held[button] = pressed;
-		}
 
 		// Sends e.g. "OnMouseDown", "OnMouseDrag" or "OnMouseUp" to the target's components.
 		public static void SendMouseEvent(GameObject target, string messageName)
@@ -686,19 +607,6 @@ namespace UnityEngine
 			{
 				target.SendMessage(messageName, SendMessageOptions.DontRequireReceiver);
 			}
-		}
-
-		internal static void EndFrame()
-		{
-			Array.Clear(s_Down, 0, 3);
-			Array.Clear(s_Up, 0, 3);
-		}
-
-		internal static void Reset()
-		{
-			EndFrame();
-			Array.Clear(s_Held, 0, 3);
-			mousePosition = Vector3.zero;
 		}
 	}
 }

@@ -2,7 +2,6 @@
 // game's scripts build and run on plain .NET. Vectors, rotations, colours and maths helpers.
 using System;
 using System.Globalization;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -17,27 +16,7 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-
-		public float sqrMagnitude { get { return x * x + y * y; } }
-		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
-		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return a * d; }
-		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
-		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-
-		public override bool Equals(object other) { return other is Vector2 v && x.Equals(v.x) && y.Equals(v.y); }
-		public override int GetHashCode() { return HashCode.Combine(x, y); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
 	}
 
 	public struct Vector3
@@ -53,18 +32,11 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3(float x, float y) : this(x, y, 0f)
-		{
-		}
-
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
@@ -74,13 +46,6 @@ namespace UnityEngine
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
-
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			return d < 1e-15f ? 0f : (float)Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
-		}
 
 		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
 		{
@@ -89,7 +54,6 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
@@ -160,7 +124,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Degrees(double radians)
@@ -196,25 +159,16 @@ namespace UnityEngine
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-		public override bool Equals(object other) { return other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w); }
-		public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
 	public struct Rect
 	{
-		public float x;
-		public float y;
 		public float width;
 		public float height;
 
-		public Rect(float x, float y, float width, float height)
+		public Rect(float width, float height)
 		{
-			this.x = x;
-			this.y = y;
 			this.width = width;
 			this.height = height;
 		}
@@ -242,18 +196,9 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-		public static Color grey { get { return gray; } }
 		public static Color red { get { return new Color(1f, 0f, 0f); } }
 		public static Color green { get { return new Color(0f, 1f, 0f); } }
 		public static Color blue { get { return new Color(0f, 0f, 1f); } }
-		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-		public static Color Lerp(Color a, Color b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
 
 		public static bool operator ==(Color x, Color y)
 		{
@@ -288,16 +233,6 @@ namespace UnityEngine
 			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 		}
 
-		public static implicit operator Color32(Color c)
-		{
-			return new Color32(Byte(c.r), Byte(c.g), Byte(c.b), Byte(c.a));
-		}
-
-		static byte Byte(float f)
-		{
-			return (byte)Math.Round(Mathf.Clamp01(f) * 255f);
-		}
-
 		public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
 	}
 
@@ -306,43 +241,16 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Epsilon = float.Epsilon;
 
 		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-
-		public static int Min(params int[] values) { return values.Length > 0 ? values.Min() : 0; }
-		public static float Min(params float[] values) { return values.Length > 0 ? values.Min() : 0f; }
-		public static int Max(params int[] values) { return values.Length > 0 ? values.Max() : 0; }
-		public static float Max(params float[] values) { return values.Length > 0 ? values.Max() : 0f; }
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-		public static float Acos(float f) { return (float)Math.Acos(f); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-		public static float Round(float f) { return (float)Math.Round(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-
-		public static bool Approximately(float a, float b)
-		{
-			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-		}
-
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			return Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-		}
 	}
 
 	// Seedable; EngineLoop.Reset puts the default seed back.
@@ -355,8 +263,6 @@ namespace UnityEngine
 		{
 			s_Random = new System.Random(seed);
 		}
-
-		public static float value { get { return (float)s_Random.NextDouble(); } }
 
 		public static float Range(float minInclusive, float maxInclusive)
 		{

@@ -17,11 +17,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
-		public int GetInstanceID()
-		{
-			return m_InstanceID;
-		}
-
 		public override int GetHashCode()
 		{
 			return m_InstanceID;
@@ -67,17 +62,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj)
 		{
-			EngineLoop.Destroy(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float t)
-		{
-			EngineLoop.Destroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			EngineLoop.DestroyNow(obj);
+			EngineLoop.Destroy(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -112,54 +97,31 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object
+		public static GameObject Instantiate(GameObject original)
 		{
-			return (T)Clone(original, null, true, false, default(Vector3), default(Quaternion));
+			return Clone(original, false, default(Vector3), default(Quaternion));
 		}
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
+		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
 		{
-			return (T)Clone(original, parent, false, false, default(Vector3), default(Quaternion));
+			return Clone(original, true, position, rotation);
 		}
 
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Clone(original, parent, worldPositionStays, false, default(Vector3), default(Quaternion));
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return (T)Clone(original, null, true, true, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Clone(original, parent, true, true, position, rotation);
-		}
-
-		// Copies the original's whole game object: components get a memberwise copy of their fields, with
-		// references into the copied hierarchy pointed at the copies; Awake runs once all is set.
-		static Object Clone(Object original, Transform parent, bool worldPositionStays, bool placed, Vector3 position, Quaternion rotation)
+		// Copies the whole game object: components get a memberwise copy of their fields, with references
+		// into the copied hierarchy pointed at the copies; Awake runs once all is set.
+		static GameObject Clone(GameObject original, bool placed, Vector3 position, Quaternion rotation)
 		{
 			if (IsNull(original))
 			{
 				throw new ArgumentException("The Object you want to instantiate is null.");
-			}
-			GameObject source = original as GameObject ?? (original as Component)?.m_GameObject;
-			if (null == source)
-			{
-				Object copy = (Object)original.MemberwiseClone();
-				copy.m_InstanceID = ++s_NextID;
-				copy.m_Name = original.m_Name + "(Clone)";
-				return copy;
 			}
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject root;
 			EngineLoop.s_Suppress++;
 			try
 			{
-				root = CopyTree(source, map);
-				root.m_Name = source.m_Name + "(Clone)";
+				root = CopyTree(original, map);
+				root.m_Name = original.m_Name + "(Clone)";
 				foreach (KeyValuePair<Object, Object> pair in map)
 				{
 					if (pair.Key is Component c && !(c is Transform))
@@ -168,21 +130,9 @@ namespace UnityEngine
 					}
 				}
 				Transform t = root.m_Transform;
-				if (worldPositionStays)
-				{
-					t.m_LocalPosition = source.m_Transform.position;
-					t.m_LocalRotation = source.m_Transform.rotation;
-					t.m_LocalScale = source.m_Transform.lossyScale;
-				}
-				if (!IsNull(parent))
-				{
-					t.SetParent(parent, worldPositionStays);
-				}
-				if (placed)
-				{
-					t.position = position;
-					t.rotation = rotation;
-				}
+				t.m_LocalPosition = placed ? position : original.m_Transform.position;
+				t.m_LocalRotation = placed ? rotation : original.m_Transform.rotation;
+				t.m_LocalScale = original.m_Transform.lossyScale;
 			}
 			finally
 			{
@@ -192,7 +142,7 @@ namespace UnityEngine
 			{
 				EngineLoop.Activate(root);
 			}
-			return map[original];
+			return root;
 		}
 
 		static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
@@ -256,11 +206,6 @@ namespace UnityEngine
 			{
 				return map.TryGetValue(o, out Object mapped) ? mapped : o;
 			}
-			if (value is Events.UnityEvent)
-			{
-				// Listeners added at run time are not copied, as in Unity.
-				return Activator.CreateInstance(value.GetType());
-			}
 			if (value is Array array && array.Rank == 1)
 			{
 				Array copy = (Array)array.Clone();
@@ -320,8 +265,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_Transform; } }
-
-		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return m_ActiveSelf; } }
 
@@ -442,25 +385,12 @@ namespace UnityEngine
 			SendMessage(methodName, null, options);
 		}
 
-		// Like Unity, an inactive object gets no messages.
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		// Like Unity, an inactive object gets no messages. The callers all pass DontRequireReceiver.
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			if (activeInHierarchy && !EngineLoop.Message(this, methodName, value, false) && options == SendMessageOptions.RequireReceiver)
+			if (activeInHierarchy)
 			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			if (activeInHierarchy && !EngineLoop.Message(this, methodName, parameter, true) && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+				EngineLoop.Message(this, methodName, value);
 			}
 		}
 
@@ -534,15 +464,10 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
 	}
 
 	public class Behaviour : Component
@@ -562,8 +487,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -576,33 +499,9 @@ namespace UnityEngine
 			return EngineLoop.StartCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (null != routine)
-			{
-				routine.m_Done = true;
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			EngineLoop.StopCoroutines(this);
-		}
-
-		// Runs as a coroutine of this behaviour, so StopAllCoroutines also cancels it.
-		public void Invoke(string methodName, float time)
-		{
-			StartCoroutine(InvokeLater(methodName, time));
-		}
-
-		IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			MethodInfo method = EngineLoop.FindMethod(GetType(), methodName, 0);
-			if (null != method)
-			{
-				EngineLoop.Call(this, method, null);
-			}
 		}
 	}
 }

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine): not Unity's code; written for this project so that the
 // game's scripts build and run on plain .NET. Transforms: world = parent's world applied to local.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_Parent;
 		internal List<Transform> m_Children = new List<Transform>();
@@ -13,18 +12,13 @@ namespace UnityEngine
 		internal Quaternion m_LocalRotation = Quaternion.identity;
 		internal Vector3 m_LocalScale = Vector3.one;
 
-		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
+		public Transform parent { get { return m_Parent; } }
 
 		public int childCount { get { return m_Children.Count; } }
 
 		public Transform GetChild(int index)
 		{
 			return m_Children[index];
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return m_Children.ToArray().GetEnumerator();
 		}
 
 		// Direct children by name, "a/b" going down a level per part; inactive ones included.
@@ -95,18 +89,10 @@ namespace UnityEngine
 			set { m_LocalRotation = null == (object)m_Parent ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
 		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
 		// Rotation skew aside, the product of the scales up the chain.
 		public Vector3 lossyScale { get { return null == (object)m_Parent ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
-
-		public Vector3 right { get { return rotation * Vector3.right; } }
-
-		public Vector3 up { get { return rotation * Vector3.up; } }
-
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 position)
 		{
@@ -126,11 +112,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
 		}
 
 		static float Divide(float a, float b)
@@ -155,10 +136,6 @@ namespace UnityEngine
 			get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
 			set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
 		}
-
-		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-
-		public Rect rect { get { return new Rect(-0.5f * m_SizeDelta.x, -0.5f * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); } }
 
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
 		{
