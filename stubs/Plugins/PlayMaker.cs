@@ -17,7 +17,6 @@ public class PlayMakerFSM : MonoBehaviour
 	public string FsmName
 	{
 		get { return m_FsmName; }
-		set { m_FsmName = value; }
 	}
 
 	public FsmVariables FsmVariables
@@ -47,11 +46,6 @@ namespace HutongGames.PlayMaker
 	public class FsmVariables
 	{
 		private readonly List<FsmBool> m_BoolVariables = new List<FsmBool>();
-
-		public FsmBool[] BoolVariables
-		{
-			get { return m_BoolVariables.ToArray(); }
-		}
 
 		/// <summary>Declares a bool variable, or returns the one already declared under that name.</summary>
 		public FsmBool DeclareBool(string name, bool value = false)

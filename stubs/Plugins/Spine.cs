@@ -87,8 +87,6 @@ namespace Spine
 		private readonly List<Animation> m_Animations = new List<Animation>();
 
 		public List<BoneData> Bones { get { return m_Bones; } }
-		public List<EventData> Events { get { return m_Events; } }
-		public List<Animation> Animations { get { return m_Animations; } }
 
 		/// <summary>The mix used when none is set for a pair: `skeleton.defaultMix` in the JSON, else 0.</summary>
 		public float DefaultMix { get; set; }
@@ -281,7 +279,6 @@ namespace Spine
 				throw new ArgumentNullException("data");
 			}
 
-			Data = data;
 			R = G = B = A = 1;
 			foreach (BoneData boneData in data.Bones)
 			{
@@ -292,8 +289,6 @@ namespace Spine
 			UpdateWorldTransform();
 		}
 
-		public SkeletonData Data { get; private set; }
-		public List<Bone> Bones { get { return m_Bones; } }
 		public Bone RootBone { get { return m_Bones[0]; } }
 		public float R { get; set; }
 		public float G { get; set; }
@@ -317,8 +312,6 @@ namespace Spine
 
 	public class AnimationStateData
 	{
-		private readonly Dictionary<KeyValuePair<string, string>, float> m_Mixes = new Dictionary<KeyValuePair<string, string>, float>();
-
 		public AnimationStateData(SkeletonData skeletonData)
 		{
 			if (null == skeletonData)
@@ -333,58 +326,34 @@ namespace Spine
 		public SkeletonData SkeletonData { get; private set; }
 		public float DefaultMix { get; set; }
 
-		public void SetMix(string fromName, string toName, float duration)
-		{
-			m_Mixes[new KeyValuePair<string, string>(fromName, toName)] = duration;
-		}
-
-		public void SetMix(Animation from, Animation to, float duration)
-		{
-			SetMix(from.Name, to.Name, duration);
-		}
-
+		// No mix is set for a pair of animations: every pair mixes by the default.
 		public float GetMix(Animation from, Animation to)
 		{
-			float duration;
-			if (null != from && null != to && m_Mixes.TryGetValue(new KeyValuePair<string, string>(from.Name, to.Name), out duration))
-			{
-				return duration;
-			}
-
 			return DefaultMix;
 		}
 	}
 
 	public class TrackEntry
 	{
-		private float m_EndTime;
+		/// <summary>Seconds still to wait before the entry starts: from the call on an empty track, else from the previous entry's end.</summary>
 		internal float m_DelayLeft;
 		internal bool m_Advanced;
 
-		internal TrackEntry(int trackIndex, Animation animation, bool loop, float delay)
+		internal TrackEntry(Animation animation, bool loop, float delay)
 		{
-			TrackIndex = trackIndex;
 			Animation = animation;
 			Loop = loop;
-			Delay = delay;
 			m_DelayLeft = delay;
 			TimeScale = 1;
-			m_EndTime = loop ? float.MaxValue : animation.Duration;
+			EndTime = loop ? float.MaxValue : animation.Duration;
 		}
 
-		public int TrackIndex { get; private set; }
 		public Animation Animation { get; private set; }
 		public bool Loop { get; set; }
-		/// <summary>Seconds waited before the entry starts: from the call on an empty track, else from the previous entry's end.</summary>
-		public float Delay { get; private set; }
 		/// <summary>Seconds played since the entry started (after its delay).</summary>
 		public float TrackTime { get; set; }
 		/// <summary>Track time at which the entry ends; defaults to the duration (non-looping) or float.MaxValue (looping).</summary>
-		public float EndTime
-		{
-			get { return m_EndTime; }
-			set { m_EndTime = value; }
-		}
+		public float EndTime { get; set; }
 		public float TimeScale { get; set; }
 		public TrackEntry Next { get; internal set; }
 	}
@@ -439,7 +408,7 @@ namespace Spine
 				throw new ArgumentNullException("animation");
 			}
 
-			TrackEntry entry = new TrackEntry(trackIndex, animation, loop, 0);
+			TrackEntry entry = new TrackEntry(animation, loop, 0);
 			SetCurrent(trackIndex, entry);
 			return entry;
 		}
@@ -451,7 +420,7 @@ namespace Spine
 				throw new ArgumentNullException("animation");
 			}
 
-			TrackEntry entry = new TrackEntry(trackIndex, animation, loop, Math.Max(0, delay));
+			TrackEntry entry = new TrackEntry(animation, loop, Math.Max(0, delay));
 			TrackEntry last = GetCurrent(trackIndex);
 			if (null == last)
 			{
@@ -476,11 +445,6 @@ namespace Spine
 			{
 				m_Tracks[trackIndex] = null;
 			}
-		}
-
-		public void ClearTracks()
-		{
-			m_Tracks.Clear();
 		}
 
 		private void SetCurrent(int trackIndex, TrackEntry entry)
@@ -604,12 +568,6 @@ namespace Spine.Unity
 		private SkeletonData m_SkeletonData;
 		private AnimationStateData m_StateData;
 
-		public void Clear()
-		{
-			m_SkeletonData = null;
-			m_StateData = null;
-		}
-
 		public SkeletonData GetSkeletonData(bool quiet)
 		{
 			if (null == m_SkeletonData)
@@ -663,7 +621,7 @@ namespace Spine.Unity
 		public Skeleton skeleton;
 		public bool valid;
 
-		public virtual void Awake()
+		public void Awake()
 		{
 			Initialize(false);
 		}
@@ -698,7 +656,6 @@ namespace Spine.Unity
 	{
 		public AnimationState state;
 		public bool loop;
-		public float timeScale = 1;
 
 		public override void Initialize(bool overwrite)
 		{
@@ -717,7 +674,7 @@ namespace Spine.Unity
 			state = new AnimationState(skeletonDataAsset.GetAnimationStateData());
 		}
 
-		public virtual void Update()
+		public void Update()
 		{
 			if (!valid)
 			{
@@ -729,7 +686,7 @@ namespace Spine.Unity
 				}
 			}
 
-			state.Update(Time.deltaTime * timeScale);
+			state.Update(Time.deltaTime);
 			skeleton.UpdateWorldTransform();
 		}
 	}
