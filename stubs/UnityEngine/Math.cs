@@ -159,7 +159,6 @@ namespace UnityEngine
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
 
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
 	public struct Rect
@@ -233,7 +232,6 @@ namespace UnityEngine
 			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 		}
 
-		public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
 	}
 
 	public static class Mathf

@@ -27,10 +27,6 @@ namespace UnityEngine
 			return (other is Object || null == other) && this == (other as Object);
 		}
 
-		public override string ToString()
-		{
-			return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
-		}
 
 		internal static bool IsNull(Object o)
 		{
