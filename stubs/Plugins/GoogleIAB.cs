@@ -38,7 +38,7 @@ public class GoogleSkuInfo
 	public string price { get; private set; }
 	public string description { get; private set; }
 	public string productId { get; private set; }
-	public long priceAmountMicros { get; private set; }
+	public long priceAmountMicros { get; }
 }
 
 public class GoogleIABManager

@@ -12,6 +12,7 @@ namespace UnityEngine
 {
 	public static class EngineLoop
 	{
+		const float FrameTime = 1f / 30f;
 		const int AWAKE = 0, ON_ENABLE = 1, START = 2, UPDATE = 3, LATE_UPDATE = 4, ON_DISABLE = 5, ON_DESTROY = 6;
 		static readonly string[] s_MessageNames = { "Awake", "OnEnable", "Start", "Update", "LateUpdate", "OnDisable", "OnDestroy" };
 		static readonly Dictionary<Type, MethodInfo[]> s_LifeCycle = new Dictionary<Type, MethodInfo[]>();
@@ -30,7 +31,7 @@ namespace UnityEngine
 		public static event Action OnReset;
 
 		// One frame: Start (once), Update, coroutines, LateUpdate, then the destroys asked for in the frame.
-		public static void Step(float deltaTime = 1f / 30f)
+		public static void Step(float deltaTime = FrameTime)
 		{
 			Time.s_DeltaTime = deltaTime;
 			Time.s_Time += Time.s_DeltaTime;
@@ -86,7 +87,7 @@ namespace UnityEngine
 			s_Behaviours.RemoveAll(b => b.m_Destroyed);
 		}
 
-		public static void Run(float seconds, float deltaTime = 1f / 30f)
+		public static void Run(float seconds, float deltaTime = FrameTime)
 		{
 			int frames = (int)Math.Ceiling(seconds / deltaTime - 1e-4);
 			for (int i = 0; i < frames; ++i)
@@ -97,7 +98,7 @@ namespace UnityEngine
 
 		// Steps frames, sleeping about 1 ms between them so that replies from other threads can arrive.
 		// Gives up once both the real and the engine time passed the timeout.
-		public static bool RunUntil(Func<bool> condition, float timeoutSeconds = 10f, float deltaTime = 1f / 30f)
+		public static bool RunUntil(Func<bool> condition, float timeoutSeconds = 10f)
 		{
 			Stopwatch watch = Stopwatch.StartNew();
 			double engineSeconds = 0;
@@ -107,8 +108,8 @@ namespace UnityEngine
 				{
 					return false;
 				}
-				Step(deltaTime);
-				engineSeconds += deltaTime;
+				Step();
+				engineSeconds += FrameTime;
 				Thread.Sleep(1);
 			}
 			return true;
@@ -184,12 +185,7 @@ namespace UnityEngine
 				s_Behaviours.Add(mb);
 				if (0 == s_Suppress && go.activeInHierarchy)
 				{
-					mb.m_Awoken = true;
-					Send(mb, AWAKE);
-					if (mb.m_Enabled && !mb.m_Destroyed && go.activeInHierarchy)
-					{
-						Send(mb, ON_ENABLE);
-					}
+					Wake(mb);
 				}
 			}
 			return c;
@@ -228,18 +224,9 @@ namespace UnityEngine
 		{
 			foreach (Component c in go.m_Components.ToArray())
 			{
-				if (!(c is MonoBehaviour mb) || mb.m_Destroyed || !go.activeInHierarchy)
+				if (c is MonoBehaviour mb && !mb.m_Destroyed && go.activeInHierarchy)
 				{
-					continue;
-				}
-				if (!mb.m_Awoken)
-				{
-					mb.m_Awoken = true;
-					Send(mb, AWAKE);
-				}
-				if (mb.m_Enabled && !mb.m_Destroyed && go.activeInHierarchy)
-				{
-					Send(mb, ON_ENABLE);
+					Wake(mb);
 				}
 			}
 			foreach (Transform child in go.m_Transform.m_Children.ToArray())
@@ -248,6 +235,20 @@ namespace UnityEngine
 				{
 					Activate(child.m_GameObject);
 				}
+			}
+		}
+
+		// Awake the first time, then OnEnable unless Awake disabled, destroyed or deactivated it.
+		static void Wake(MonoBehaviour mb)
+		{
+			if (!mb.m_Awoken)
+			{
+				mb.m_Awoken = true;
+				Send(mb, AWAKE);
+			}
+			if (mb.m_Enabled && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy)
+			{
+				Send(mb, ON_ENABLE);
 			}
 		}
 
@@ -394,14 +395,14 @@ namespace UnityEngine
 				methods = Array.ConvertAll(s_MessageNames, n => FindMethod(mb.GetType(), n, 0));
 				s_LifeCycle[mb.GetType()] = methods;
 			}
-			if (null != methods[message] && Call(mb, methods[message], null) is IEnumerator routine && message == START)
+			if (null != methods[message])
 			{
-				mb.StartCoroutine(routine);
+				Call(mb, methods[message], null);
 			}
 		}
 
 		// Private or public instance methods, searched up the class hierarchy like Unity's messages.
-		internal static MethodInfo FindMethod(Type type, string name, int maxParameters)
+		static MethodInfo FindMethod(Type type, string name, int maxParameters)
 		{
 			for (Type t = type; null != t && t != typeof(object); t = t.BaseType)
 			{
@@ -417,11 +418,11 @@ namespace UnityEngine
 		}
 
 		// Exceptions are logged and swallowed, as Unity does, so one failing component doesn't stop the loop.
-		internal static object Call(object target, MethodInfo method, object[] args)
+		static void Call(object target, MethodInfo method, object[] args)
 		{
 			try
 			{
-				return method.Invoke(target, args);
+				method.Invoke(target, args);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -431,12 +432,10 @@ namespace UnityEngine
 			{
 				Debug.LogException(e);
 			}
-			return null;
 		}
 
-		internal static bool Message(GameObject go, string name, object value)
+		internal static void Message(GameObject go, string name, object value)
 		{
-			bool received = false;
 			foreach (Component c in go.m_Components.ToArray())
 			{
 				if (!(c is MonoBehaviour) || c.m_Destroyed)
@@ -451,13 +450,11 @@ namespace UnityEngine
 				}
 				if (null != method)
 				{
-					received = true;
 					ParameterInfo[] parameters = method.GetParameters();
 					Type type = parameters.Length > 0 ? parameters[0].ParameterType : null;
 					Call(c, method, null == type ? null : new object[] { value ?? (type.IsValueType ? Activator.CreateInstance(type) : null) });
 				}
 			}
-			return received;
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -511,7 +508,6 @@ namespace UnityEngine
 		internal bool m_Done;
 		int m_ResumeFrame;
 		double m_WaitUntil;
-		Coroutine m_WaitFor;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -529,7 +525,7 @@ namespace UnityEngine
 			{
 				m_Done = true;
 			}
-			else if (Time.s_FrameCount >= m_ResumeFrame && Time.s_Time >= m_WaitUntil && (null == m_WaitFor || m_WaitFor.m_Done))
+			else if (Time.s_FrameCount >= m_ResumeFrame && Time.s_Time >= m_WaitUntil)
 			{
 				Advance();
 			}
@@ -568,7 +564,6 @@ namespace UnityEngine
 					continue;
 				}
 				m_ResumeFrame = Time.s_FrameCount + 1;
-				m_WaitFor = yielded as Coroutine;
 				m_WaitUntil = yielded is WaitForSeconds wait ? Time.s_Time + wait.m_Seconds : 0;
 				return;
 			}

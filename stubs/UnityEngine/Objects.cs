@@ -9,9 +9,7 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int s_NextID;
 		internal string m_Name = "";
-		internal int m_InstanceID = ++s_NextID;
 		internal bool m_Destroyed;
 		internal bool m_PendingDestroy;
 
@@ -19,14 +17,13 @@ namespace UnityEngine
 
 		public override int GetHashCode()
 		{
-			return m_InstanceID;
+			return base.GetHashCode();
 		}
 
 		public override bool Equals(object other)
 		{
 			return (other is Object || null == other) && this == (other as Object);
 		}
-
 
 		internal static bool IsNull(Object o)
 		{
@@ -61,13 +58,9 @@ namespace UnityEngine
 			EngineLoop.Destroy(obj);
 		}
 
-		public static void DontDestroyOnLoad(Object target)
+		public static void DontDestroyOnLoad(GameObject target)
 		{
-			GameObject go = target as GameObject ?? (target as Component)?.m_GameObject;
-			if (!IsNull(go))
-			{
-				go.m_KeepOnLoad = true;
-			}
+			target.m_KeepOnLoad = true;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object
@@ -77,10 +70,6 @@ namespace UnityEngine
 				if (!go.activeInHierarchy)
 				{
 					continue;
-				}
-				if (go is T found)
-				{
-					return found;
 				}
 				foreach (Component c in go.m_Components)
 				{
@@ -390,24 +379,9 @@ namespace UnityEngine
 			}
 		}
 
-		// A name with '/' is a path from a root object.
 		public static GameObject Find(string name)
 		{
-			int slash = name.TrimStart('/').IndexOf('/');
-			string first = slash < 0 ? name.TrimStart('/') : name.TrimStart('/').Substring(0, slash);
-			foreach (GameObject go in EngineLoop.s_Objects)
-			{
-				if (go.m_Name != first || !go.activeInHierarchy || (slash >= 0 && null != (object)go.m_Transform.m_Parent))
-				{
-					continue;
-				}
-				Transform t = slash < 0 ? go.m_Transform : go.m_Transform.Find(name.TrimStart('/').Substring(slash + 1));
-				if (null != (object)t && t.m_GameObject.activeInHierarchy)
-				{
-					return t.m_GameObject;
-				}
-			}
-			return null;
+			return EngineLoop.s_Objects.Find(go => go.m_Name == name && go.activeInHierarchy);
 		}
 
 		// UI graphics need a RectTransform: the plain Transform is swapped for one in the same place.
@@ -443,21 +417,7 @@ namespace UnityEngine
 
 		public Transform transform { get { return m_GameObject.m_Transform; } }
 
-		public override string name
-		{
-			get { return null != (object)m_GameObject ? m_GameObject.m_Name : m_Name; }
-			set
-			{
-				if (null != (object)m_GameObject)
-				{
-					m_GameObject.m_Name = value;
-				}
-				else
-				{
-					m_Name = value;
-				}
-			}
-		}
+		public override string name { get { return m_GameObject.m_Name; } set { m_GameObject.m_Name = value; } }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
