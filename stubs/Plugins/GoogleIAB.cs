@@ -99,8 +99,8 @@ public class GoogleIABManager
 
 public static class GoogleIAB
 {
-	/// <summary>The response code of a purchase that fails unpaid (Play's "error").</summary>
-	public const int UnpaidResponseCode = 6;
+	// The response code of a purchase that fails unpaid (Play's "error").
+	private const int UnpaidResponseCode = 6;
 
 	private static readonly Queue<KeyValuePair<int, Action>> m_Pending = new Queue<KeyValuePair<int, Action>>();
 	private static readonly List<GooglePurchase> m_Owned = new List<GooglePurchase>();
@@ -133,11 +133,6 @@ public static class GoogleIAB
 	}
 
 	public static void purchaseProduct(string sku)
-	{
-		purchaseProduct(sku, string.Empty);
-	}
-
-	public static void purchaseProduct(string sku, string developerPayload)
 	{
 		Post(() => GoogleIABManager.RaisePurchaseFailed("unpaid", UnpaidResponseCode));
 	}

@@ -568,33 +568,17 @@ namespace Spine.Unity
 		private SkeletonData m_SkeletonData;
 		private AnimationStateData m_StateData;
 
-		public SkeletonData GetSkeletonData(bool quiet)
+		public SkeletonData GetSkeletonData()
 		{
 			if (null == m_SkeletonData)
 			{
 				if (null == skeletonJSON)
 				{
-					if (!quiet)
-					{
-						Debug.LogError("SkeletonDataAsset has no skeleton JSON: " + name);
-					}
-
+					Debug.LogError("SkeletonDataAsset has no skeleton JSON: " + name);
 					return null;
 				}
 
-				try
-				{
-					m_SkeletonData = SkeletonData.FromJson(skeletonJSON.text);
-				}
-				catch (Exception e)
-				{
-					if (!quiet)
-					{
-						Debug.LogError("Cannot read the skeleton JSON of " + name + ": " + e.Message);
-					}
-
-					return null;
-				}
+				m_SkeletonData = SkeletonData.FromJson(skeletonJSON.text);
 			}
 
 			return m_SkeletonData;
@@ -604,7 +588,7 @@ namespace Spine.Unity
 		{
 			if (null == m_StateData)
 			{
-				SkeletonData data = GetSkeletonData(false);
+				SkeletonData data = GetSkeletonData();
 				if (null != data)
 				{
 					m_StateData = new AnimationStateData(data);
@@ -641,7 +625,7 @@ namespace Spine.Unity
 				return;
 			}
 
-			SkeletonData data = skeletonDataAsset.GetSkeletonData(false);
+			SkeletonData data = skeletonDataAsset.GetSkeletonData();
 			if (null == data)
 			{
 				return;
@@ -678,12 +662,7 @@ namespace Spine.Unity
 		{
 			if (!valid)
 			{
-				// An asset set after Awake is picked up here.
-				Initialize(false);
-				if (!valid)
-				{
-					return;
-				}
+				return;
 			}
 
 			state.Update(Time.deltaTime);

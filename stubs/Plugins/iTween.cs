@@ -90,19 +90,13 @@ public class iTween : MonoBehaviour
 		ColorTo(target, Hash("a", alpha, "time", time));
 	}
 
+	/// <summary>Adds amount Euler degrees to the local rotation over time.</summary>
 	public static void RotateAdd(GameObject target, Vector3 amount, float time)
 	{
-		RotateAdd(target, Hash("amount", amount, "time", time));
-	}
-
-	/// <summary>Adds "amount" Euler degrees to the local rotation over "time".</summary>
-	public static void RotateAdd(GameObject target, Hashtable args)
-	{
-		args = Clean(args);
-		iTween tween = Launch(target, Kind.Rotate, args);
+		iTween tween = Launch(target, Kind.Rotate, Hash("time", time));
 		if (null != tween)
 		{
-			tween.m_Amount = GetVector(args, "amount");
+			tween.m_Amount = amount;
 		}
 	}
 

@@ -95,14 +95,9 @@ namespace UnityEngine
 		}
 
 		// Unity's order: z, then x, then y.
-		public static Quaternion Euler(float x, float y, float z)
-		{
-			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
-		}
-
 		public static Quaternion Euler(Vector3 euler)
 		{
-			return Euler(euler.x, euler.y, euler.z);
+			return AngleAxis(euler.y, Vector3.up) * AngleAxis(euler.x, Vector3.right) * AngleAxis(euler.z, Vector3.forward);
 		}
 
 		// Read back from the rotation matrix, each angle in 0..360.
