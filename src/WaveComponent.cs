@@ -9,9 +9,9 @@ namespace GalriVo.Inverse
 	/// </summary>
 	public class WaveComponent : MonoBehaviour
 	{
-		public string MonsterPrefabPath = "Prefabs/Monster";
+		private const string m_MonsterPrefabPath = "Prefabs/Monster";
 
-		public float MonsterSpacing = 2.0f;
+		private const float m_MonsterSpacing = 2.0f;
 
 		private WaveInfo m_WaveInfo = null;
 
@@ -47,8 +47,8 @@ namespace GalriVo.Inverse
 				MonsterInfo monsterInfo = MonsterSystem.Instance.GetMonsterByID(waveInfo.GetMonster(i).ID);
 				if (null != monsterInfo)
 				{
-					Vector3 position = new Vector3((i - (waveInfo.WaveMonsterCount - 1) * 0.5f) * MonsterSpacing, 0.0f, 0.0f);
-					GameObject monsterObject = ObjectSpawnPoolManager.Instance.SpawnObject(MonsterPrefabPath, position, Quaternion.identity, true, transform);
+					Vector3 position = new Vector3((i - (waveInfo.WaveMonsterCount - 1) * 0.5f) * m_MonsterSpacing, 0.0f, 0.0f);
+					GameObject monsterObject = ObjectSpawnPoolManager.Instance.SpawnObject(m_MonsterPrefabPath, position, Quaternion.identity, true, transform);
 					MonsterComponent monster = monsterObject.GetComponent<MonsterComponent>();
 					monster.SetupMonster(monsterInfo);
 					monsterTeam.AddMonstersReference(monster);

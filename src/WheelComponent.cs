@@ -12,7 +12,7 @@ namespace GalriVo.Inverse
 	{
 		public static WheelComponent Current { get; private set; }
 
-		public string HeroCellPrefabPath = "Prefabs/HeroCell";
+		private const string m_HeroCellPrefabPath = "Prefabs/HeroCell";
 
 		public float Radius = 2.0f;
 
@@ -44,7 +44,7 @@ namespace GalriVo.Inverse
 			HandleHeroCellRotateComponent cell = m_CellList.Find(each => !each.IsInUsed);
 			if (null == cell)
 			{
-				cell = ObjectSpawnPoolManager.Instance.SpawnObject(HeroCellPrefabPath, Vector3.zero, Quaternion.identity, true, transform).GetComponent<HandleHeroCellRotateComponent>();
+				cell = ObjectSpawnPoolManager.Instance.SpawnObject(m_HeroCellPrefabPath, Vector3.zero, Quaternion.identity, true, transform).GetComponent<HandleHeroCellRotateComponent>();
 				cell.Center = transform.position;
 				cell.DockHandler += OnHeroCellDocked;
 				m_CellList.Add(cell);
@@ -81,9 +81,14 @@ namespace GalriVo.Inverse
 			return (slotIndex >= 0 && slotIndex < m_SlotCells.Length) ? m_SlotCells[slotIndex] : null;
 		}
 
+		private Quaternion GetSlotRotation(int slotIndex)
+		{
+			return Quaternion.AngleAxis(slotIndex * 360.0f / m_SlotCells.Length, Vector3.forward);
+		}
+
 		private Vector3 GetSlotPosition(int slotIndex)
 		{
-			return Quaternion.AngleAxis(slotIndex * 360.0f / m_SlotCells.Length, Vector3.forward) * new Vector3(Radius, 0.0f, 0.0f);
+			return GetSlotRotation(slotIndex) * new Vector3(Radius, 0.0f, 0.0f);
 		}
 
 		private void SeatHeroCell(HandleHeroCellRotateComponent cell, int slotIndex)
@@ -91,7 +96,7 @@ namespace GalriVo.Inverse
 			ClearSlotIndex(cell);
 			m_SlotCells[slotIndex] = cell;
 
-			cell.transform.localRotation = Quaternion.AngleAxis(slotIndex * 360.0f / m_SlotCells.Length, Vector3.forward);
+			cell.transform.localRotation = GetSlotRotation(slotIndex);
 			cell.transform.localPosition = GetSlotPosition(slotIndex);
 		}
 
