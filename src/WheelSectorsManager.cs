@@ -33,15 +33,15 @@ namespace GalriVo.Inverse
 		}
 
 		private List<int> m_CandidateList = new List<int>();
-		private List<GameObject> m_ResultList = new List<GameObject>();
+		private List<GameObject> m_ResultList;
 
 		public void BeginSearchSector()
 		{
 			m_CandidateList.Clear();
-			m_ResultList.Clear();
+			m_ResultList = new List<GameObject>();
 
 			WheelComponent wheel = WheelComponent.Current;
-			for (int i = 0; null != wheel && i < wheel.Sectors.Length; ++i)
+			for (int i = 0; i < wheel.Sectors.Length; ++i)
 			{
 				if (!wheel.Sectors[i].IsShown && null == wheel.GetHeroCellRotateComponentBySlotIndex(i))
 				{
@@ -73,10 +73,7 @@ namespace GalriVo.Inverse
 
 		public List<GameObject> EndSearchSector(bool flag, object arg)
 		{
-			List<GameObject> result = new List<GameObject>(m_ResultList);
-			m_CandidateList.Clear();
-			m_ResultList.Clear();
-			return result;
+			return m_ResultList;
 		}
 	}
 }
