@@ -32,7 +32,7 @@ namespace GalriVo.Inverse
 		/// <summary>
 		/// A row of the spine resource table: a skeleton's name and the resource that holds it.
 		/// </summary>
-		public class SpineResource
+		private class SpineResource
 		{
 			public int ID;
 			public string Name;
