@@ -4,7 +4,7 @@ using UnityEngine;
 namespace GalriVo.Inverse
 {
 	/// <summary>
-	/// Named true/false conditions that skills set and read; cleared when a wave is set up.
+	/// Named true/false conditions that last until the next wave's set-up clears them.
 	/// </summary>
 	public static class SkillBoolConditionManager
 	{

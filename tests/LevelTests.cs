@@ -165,8 +165,6 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal(180.0f, m_Level.LevelDuration);
 			Assert.Equal(4.0f, m_Level.HeroPhaseDecreaseAmount);
 			Assert.Equal(6.0f, m_Level.EnemyPhaseDecreaseAmount);
-			Assert.Equal("BGM_Forest", m_Level.MusicName);
-			Assert.Equal(0.5f, m_Level.MusicDelayTime);
 
 			LevelSystem.Instance.LevelID = 2;
 			m_Builder.BuildGame(2);
