@@ -33,7 +33,7 @@ namespace GalriVo.Inverse
 
 		public WaveInfo GetWave(int waveIndex)
 		{
-			return (waveIndex >= 0 && waveIndex < Waves.Count) ? Waves[waveIndex] : null;
+			return Waves[waveIndex];
 		}
 	}
 }

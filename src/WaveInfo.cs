@@ -23,7 +23,7 @@ namespace GalriVo.Inverse
 
 		public WaveInfo.Monster GetMonster(int index)
 		{
-			return (index >= 0 && index < Monsters.Count) ? Monsters[index] : null;
+			return Monsters[index];
 		}
 	}
 }
