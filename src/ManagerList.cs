@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GalriVo.Inverse
@@ -21,21 +20,9 @@ namespace GalriVo.Inverse
 			}
 		}
 
-		static ManagerList()
-		{
-			EngineLoop.OnReset += () => m_Instance = null;
-		}
-
-		private readonly List<GameObject> m_Managers = new List<GameObject>();
-
 		public void AddInToList(GameObject manager)
 		{
-			m_Managers.RemoveAll(each => each == null);
-			if (!m_Managers.Contains(manager))
-			{
-				Object.DontDestroyOnLoad(manager);
-				m_Managers.Add(manager);
-			}
+			Object.DontDestroyOnLoad(manager);
 		}
 	}
 }
