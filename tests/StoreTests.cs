@@ -20,7 +20,22 @@ namespace GalriVo.Inverse.Tests
 			{
 				m_Server.Dispose();
 			}
+			// PacketActionManager outlives the engine's reset: the store system made here leaves it.
+			PacketActionManager.Instance.Unregister(StoreSystem.Instance);
 			base.Dispose();
+		}
+
+		/// <summary>
+		/// The game started again: the engine reset (PlayerPrefs stay) and a new store system
+		/// reading them back.
+		/// </summary>
+		private static StoreSystem Restart()
+		{
+			PacketActionManager.Instance.Unregister(StoreSystem.Instance);
+			EngineLoop.Reset();
+			StoreSystem store = StoreSystem.Instance;
+			store.Initialize();
+			return store;
 		}
 
 		private StoreSystem Open()
@@ -298,9 +313,7 @@ namespace GalriVo.Inverse.Tests
 			DateTime next = UIUtility.GetDateFromString(PlayerPrefs.GetString("StoreNotificationKey")).Value;
 			Assert.InRange((next - DateTime.UtcNow.AddHours(24)).TotalMinutes, -1, 1);
 
-			EngineLoop.Reset();
-			store = StoreSystem.Instance;
-			store.Initialize();
+			store = Restart();
 			Assert.False(store.IsStoreItemNew(302, schedule));
 			Assert.False(store.IsGachaItemNew(302, schedule));
 			Assert.False(store.ShouldShowNotificationEffect);
@@ -308,9 +321,7 @@ namespace GalriVo.Inverse.Tests
 			PlayerPrefs.SetString("StoreItemNewKey", "{not json");
 			PlayerPrefs.SetString("StoreNotificationKey", "no date");
 			PlayerPrefs.Save();
-			EngineLoop.Reset();
-			store = StoreSystem.Instance;
-			store.Initialize();
+			store = Restart();
 			Assert.True(store.IsStoreItemNew(302, schedule));
 			Assert.True(store.ShouldShowNotificationEffect);
 		}
