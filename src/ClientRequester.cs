@@ -32,14 +32,6 @@ namespace GalriVo.Inverse
 			};
 		}
 
-		/// <summary>
-		/// The address set by ChangeServerIP, else the one in the game's config.
-		/// </summary>
-		public static string ServerAddress
-		{
-			get { return m_ServerAddress ?? GameConfig.Instance.Config.ServerAddress; }
-		}
-
 		protected int m_CurrentRequestCode;
 
 		public ClientRequester()
@@ -85,7 +77,8 @@ namespace GalriVo.Inverse
 		internal Task<ReplyPacketSchema> Send()
 		{
 			byte[] body = GetRequestData() ?? new byte[0];
-			string url = "http://" + ServerAddress + "/" + GetRequestKey();
+			// The address set by ChangeServerIP, else the one in the game's config.
+			string url = "http://" + (m_ServerAddress ?? GameConfig.Instance.Config.ServerAddress) + "/" + GetRequestKey();
 			TimeSpan timeOut = TimeSpan.FromSeconds(TimeOut);
 			return Task.Run(async () =>
 			{
