@@ -18,10 +18,7 @@ namespace GalriVo.Inverse
 
 		public void Add(IPacketReadable packet)
 		{
-			if (packet != null)
-			{
-				m_PacketList.Add(packet);
-			}
+			m_PacketList.Add(packet);
 		}
 
 		public bool Contains<T>()

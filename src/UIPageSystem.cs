@@ -7,15 +7,10 @@ namespace GalriVo.Inverse
 	/// </summary>
 	public class UIPageSystem
 	{
-		public UIPageSystem()
-		{
-			Pages = new List<MessageBoxComponent>();
-		}
-
 		/// <summary>
 		/// The open pages, oldest first.
 		/// </summary>
-		public List<MessageBoxComponent> Pages { get; private set; }
+		public readonly List<MessageBoxComponent> Pages = new List<MessageBoxComponent>();
 
 		internal void Open(MessageBoxComponent page)
 		{
