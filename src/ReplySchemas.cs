@@ -21,12 +21,10 @@ namespace GalriVo.Inverse
 
 	public class ReplyEnterLevelSchema
 	{
-		public string ID;
 	}
 
 	public class ReplyUpdateStaminaSchema
 	{
-		public int Stamina;
 		public int MaxStamina;
 	}
 

@@ -28,12 +28,13 @@ namespace GalriVo.Inverse.Server
 			public long Crystal = START_CRYSTAL;
 			public long Gold = START_GOLD;
 			public int Capacity = START_CAPACITY;
-			public int Stamina;
 		}
 
 		private class Level
 		{
+#pragma warning disable CS0649 // filled from the level content's JSON
 			public int ID;
+#pragma warning restore CS0649
 		}
 
 		private readonly HttpListener m_Listener = new HttpListener();
@@ -67,18 +68,13 @@ namespace GalriVo.Inverse.Server
 				port = ((IPEndPoint) probe.LocalEndpoint).Port;
 				probe.Stop();
 			}
-			Port = port;
-			m_Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			Address = "127.0.0.1:" + port;
+			m_Listener.Prefixes.Add("http://" + Address + "/");
 			m_Listener.Start();
 			Task.Run(Listen);
 		}
 
-		public int Port { get; private set; }
-
-		public string Address
-		{
-			get { return "127.0.0.1:" + Port; }
-		}
+		public string Address { get; private set; }
 
 		public void Dispose()
 		{
@@ -169,9 +165,8 @@ namespace GalriVo.Inverse.Server
 				{
 					return Error(reply, ERR_CANNOT_BUY, "not enough crystal");
 				}
-				player.Stamina += quantity * MAX_STAMINA;
 				AddCurrency(reply, player);
-				Add(reply, new NotifyStaminaUpdatePacket().PacketID(), new ReplyUpdateStaminaSchema { Stamina = player.Stamina, MaxStamina = MAX_STAMINA });
+				Add(reply, new NotifyStaminaUpdatePacket().PacketID(), new ReplyUpdateStaminaSchema { MaxStamina = MAX_STAMINA });
 				break;
 			case 1032:
 				if (!Charge(player, ChargeType.Crystal, m_Store.extendBoxCost))
@@ -190,7 +185,7 @@ namespace GalriVo.Inverse.Server
 				{
 					return Error(reply, ServerConnection.ERR_CONTENT_VERSION_OLD, "content version old");
 				}
-				Add(reply, new LevelInfoPacket().PacketID(), new ReplyEnterLevelSchema { ID = levelID });
+				Add(reply, new LevelInfoPacket().PacketID(), new ReplyEnterLevelSchema());
 				break;
 			}
 			return reply;
