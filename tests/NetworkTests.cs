@@ -237,7 +237,7 @@ namespace GalriVo.Inverse.Tests
 			add("C", 50, true);
 			add("C", 50, true);
 			add("A", 60, true);
-			UIPopUpPageTask.AddTask(new UIPopUpPageTask("D", "OKPage", cover, 1, false, task => ran.Add("D")));
+			UIPopUpPageTask.AddTask(new UIPopUpPageTask("D", "OKPage", cover, 10, false, task => ran.Add("D")));
 			Assert.Equal(new[] { "A" }, ran);
 			UIUtility.ShowOKPage("other", "", null, Alert.MESSAGE_BOX_ALERT_GENERAL);
 			Assert.Equal("A", Assert.Single(cover.Pages).name);
