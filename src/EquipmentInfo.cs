@@ -5,7 +5,7 @@ namespace GalriVo.Inverse
 {
 	/// <summary>
 	/// One piece of the player's equipment: the player's record (ID, level and flags, as the
-	/// team content or the server gives them) over its entry in Content/Equipment.json.
+	/// team content gives them) over its entry in Content/Equipment.json.
 	/// </summary>
 	public class EquipmentInfo
 	{
@@ -13,7 +13,7 @@ namespace GalriVo.Inverse
 		/// One entry of Content/Equipment.json: the item at level 1; each level above 1 adds
 		/// Growth times the level-1 stats.
 		/// </summary>
-		public class ContentData
+		private class ContentData
 		{
 			public int ID;
 			public string Name;
@@ -30,7 +30,6 @@ namespace GalriVo.Inverse
 		}
 
 		private static List<ContentData> m_ContentList;
-		private ContentData m_Content;
 
 		public int ID { get; set; }
 		public int TotalLevel { get; set; }
@@ -40,24 +39,16 @@ namespace GalriVo.Inverse
 		public bool IsUse2 { get; set; }
 		public bool IsUse3 { get; set; }
 
-		/// <summary>
-		/// The content entry of ID, found on first use.
-		/// </summary>
-		public ContentData Content
+		private ContentData Content
 		{
 			get
 			{
-				if (null == m_Content)
+				if (null == m_ContentList)
 				{
-					if (null == m_ContentList)
-					{
-						m_ContentList = ContentManager.LoadContent<List<ContentData>>("Equipment");
-					}
-
-					m_Content = m_ContentList.Find(each => each.ID == ID);
+					m_ContentList = ContentManager.LoadContent<List<ContentData>>("Equipment");
 				}
 
-				return m_Content;
+				return m_ContentList.Find(each => each.ID == ID);
 			}
 		}
 
