@@ -1,12 +1,10 @@
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
 namespace GalriVo.Inverse
 {
 	/// <summary>
-	/// The UI sprites by name, loaded once each; the rank frames and colours, one rank for every
-	/// five stars.
+	/// The UI sprites by name; the rank frames and colours, one rank for every five stars.
 	/// </summary>
 	public class SpriteManager
 	{
@@ -24,37 +22,15 @@ namespace GalriVo.Inverse
 			new Color32(229, 151, 67, 255),
 		};
 
-		private static SpriteManager m_Instance;
+		private static readonly SpriteManager m_Instance = new SpriteManager();
 		public static SpriteManager Instance
 		{
-			get
-			{
-				if (null == m_Instance)
-				{
-					m_Instance = new SpriteManager();
-				}
-
-				return m_Instance;
-			}
+			get { return m_Instance; }
 		}
-
-		static SpriteManager()
-		{
-			EngineLoop.OnReset += () => m_Instance = null;
-		}
-
-		private readonly Dictionary<string, Sprite> m_Sprites = new Dictionary<string, Sprite>();
 
 		public Sprite GetSprite(string spriteName)
 		{
-			Sprite sprite;
-			if (!m_Sprites.TryGetValue(spriteName, out sprite))
-			{
-				sprite = Resources.Load<Sprite>(Path.Combine(PathConfig.SPRITES_PATH, spriteName));
-				m_Sprites[spriteName] = sprite;
-			}
-
-			return sprite;
+			return Resources.Load<Sprite>(Path.Combine(PathConfig.SPRITES_PATH, spriteName));
 		}
 
 		public Sprite GetRankFrameFromStar(int star)
