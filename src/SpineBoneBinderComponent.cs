@@ -14,13 +14,10 @@ namespace GalriVo.Inverse
 
 		private void LateUpdate()
 		{
-			if (null != SpineObject && null != SpineObject.skeleton)
+			if (null != SpineObject)
 			{
 				Bone bone = SpineObject.skeleton.FindBone(BindingBoneName);
-				if (null != bone)
-				{
-					transform.position = SpineObject.transform.TransformPoint(new Vector3(bone.WorldX, bone.WorldY, 0.0f));
-				}
+				transform.position = SpineObject.transform.TransformPoint(new Vector3(bone.WorldX, bone.WorldY, 0.0f));
 			}
 		}
 	}
