@@ -44,14 +44,11 @@ namespace GalriVo.Inverse.Example
 				Console.WriteLine("  portraits " + content.transform.Find("Hero").GetComponent<Image>().sprite.name + " -> " + content.transform.Find("NewOwner").GetComponent<Image>().sprite.name);
 			});
 
-			if (null == newOwner.GetEquipment(0))
-			{
-				tile.SetNonEquipment();
-				detail.SetNonEquip();
-				EngineLoop.Run(0.5f);
-				Console.WriteLine("Tile: portrait " + tile.GetPotraitSprite().name + ", star shown " + tile.GetStarRankActive());
-				PrintTexts(newOwner.Info.Name + "'s empty slot", detail.gameObject);
-			}
+			tile.SetNonEquipment();
+			detail.SetNonEquip();
+			EngineLoop.Run(0.5f);
+			Console.WriteLine("Tile: portrait " + tile.GetPotraitSprite().name + ", star shown " + tile.GetStarRankActive());
+			PrintTexts(newOwner.Info.Name + "'s empty slot", detail.gameObject);
 			detail.OnCloseButtonClick();
 			Console.WriteLine("Detail view shown: " + detail.gameObject.activeSelf);
 
@@ -62,7 +59,7 @@ namespace GalriVo.Inverse.Example
 		/// An ogre in the battle enters, attacks and casts, a shadow on its root bone; its animation
 		/// changes and handled events are printed.
 		/// </summary>
-		public static void RunMonsterAnimation()
+		static void RunMonsterAnimation()
 		{
 			BattleScene.Build();
 			MonsterComponent monster = BattleScene.SpawnMonster(2, new Vector3(0.0f, 3.0f, 0.0f));
