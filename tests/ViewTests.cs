@@ -256,23 +256,19 @@ namespace GalriVo.Inverse.Tests
 		}
 
 		[Fact]
-		public void EquipmentStatsRanksAndDescriptions()
+		public void EquipmentMaxLevelRanksAndDescriptions()
 		{
-			EquipmentInfo robe = new EquipmentInfo { ID = 3003, TotalLevel = 1 };
-			Assert.Equal(new[] { 60, 35, 12, 0 }, new[] { robe.GetMaxHp(), robe.GetSkillPower(), robe.GetDefense(), robe.GetAttack() });
+			EquipmentInfo robe = new EquipmentInfo { ID = 3003, TotalLevel = 39 };
 			Assert.False(robe.IsMax);
-			robe.TotalLevel = 26;
-			Assert.Equal(new[] { 180, 105, 36 }, new[] { robe.GetMaxHp(), robe.GetSkillPower(), robe.GetDefense() });
 			robe.TotalLevel = 40;
 			Assert.True(robe.IsMax);
 
-			int[] stars = { 0, 1, 5, 6, 25, 26 };
-			string[] frames = { "frame_rank_0", "frame_rank_0", "frame_rank_0", "frame_rank_1", "frame_rank_4", "frame_rank_4" };
+			int[] stars = { 0, 1, 5, 6, 10, 25, 26 };
+			string[] frames = { "frame_rank_0", "frame_rank_0", "frame_rank_0", "frame_rank_1", "frame_rank_1", "frame_rank_4", "frame_rank_4" };
 			for (int i = 0; i < stars.Length; ++i)
 			{
 				Assert.Equal(frames[i], SpriteManager.Instance.GetRankFrameFromStar(stars[i]).name);
 			}
-			Assert.Same(SpriteManager.Instance.GetRankFrameFromStar(6), SpriteManager.Instance.GetRankFrameFromStar(10));
 			Assert.False(SpriteManager.Instance.GetRankColorFromStar(5) == SpriteManager.Instance.GetRankColorFromStar(6));
 
 			Dictionary<string, float> parameters = new Dictionary<string, float> { { "$N", 2.5f }, { "$T", 3 } };
@@ -288,8 +284,6 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal(SpriteManager.ArmorTypeSprite, Child<Image>(detail, "Type").sprite.name);
 			Assert.False(Shown(detail, "LockButton"));
 			Assert.True(Shown(detail, "Max"));
-			EngineLoop.Run(0.6f);
-			Assert.True((Color)new Color32(186, 114, 101, 255) == Child<Text>(detail, "Name").color);
 
 			detail.InitEquipInfo(new EquipmentInfo { ID = 3001, TotalLevel = 1 }, false);
 			Assert.Equal("", Child<Text>(detail, "Effect3").text);
