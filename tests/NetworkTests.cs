@@ -78,7 +78,7 @@ namespace GalriVo.Inverse.Tests
 		{
 			ServerRepliedPacketGroup session = NetworkScene.Send(new RequestStaminaRecover(2));
 			Assert.Null(m_Server.Received[0]);
-			Assert.Equal(new[] { typeof(LoginPacket), typeof(BagInfoPacket), typeof(ReplyStoreList) }, session.Packets.ConvertAll(each => each.GetType()));
+			Assert.Equal(new[] { typeof(LoginPacket), typeof(BagInfoPacket), typeof(NotifyStaminaUpdatePacket), typeof(ReplyStoreList) }, session.Packets.ConvertAll(each => each.GetType()));
 			Assert.Equal(5, session.ReplyPacket<ReplyStoreList>().Data.StoreItemList.Count);
 			PlayerInfo player = PlayerSystem.Instance.PlayerInfo;
 			Assert.Equal(session.ReplyPacket<LoginPacket>().Data.SessionID, player.SessionID);

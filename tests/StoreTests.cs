@@ -186,7 +186,7 @@ namespace GalriVo.Inverse.Tests
 			MessageBoxComponent page = StoreScene.Page();
 			Assert.Equal("Stamina refill", page.TitleText.text);
 			Assert.Equal("6", page.PriceText.text);
-			Assert.EndsWith("stamina for 6 crystals?", Content(page)[0]);
+			Assert.Equal("Restore 120 stamina for 6 crystals?", Content(page)[0]);
 			page.OnYes();
 			page = StoreScene.Page();
 			Assert.Equal(259u, LastRequest().PacketID);

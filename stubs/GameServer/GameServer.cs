@@ -204,6 +204,7 @@ namespace GalriVo.Inverse.Server
 			m_Players.Add(login.PlayerID, player);
 			Add(reply, new LoginPacket().PacketID(), login);
 			Add(reply, new BagInfoPacket().PacketID(), new ReplyBagSchema { Crystal = player.Crystal, Gold = player.Gold, Capacity = player.Capacity, SlotSize = SLOT_SIZE });
+			Add(reply, new NotifyStaminaUpdatePacket().PacketID(), new ReplyUpdateStaminaSchema { MaxStamina = MAX_STAMINA });
 			ReplyStoreListSchema list = new ReplyStoreListSchema();
 			foreach (StoreContent.StoreItem each in m_Store.storeItemList)
 			{
