@@ -237,7 +237,7 @@ namespace UnityEngine
 				{
 					object value = f.GetValue(source);
 					// An object of a class that Unity cannot serialize is not copied: the copy keeps its own.
-					bool unserializable = value != null && !(value is Object || value is string || value is Array || value is IList || value.GetType().IsValueType || value.GetType().IsSerializable);
+					bool unserializable = value != null && !(value is Object || value is string || value is Array || value is IList || value.GetType().IsValueType || value.GetType().IsDefined(typeof(SerializableAttribute), false));
 					if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !unserializable)
 					{
 						f.SetValue(copy, Remap(value, map));
