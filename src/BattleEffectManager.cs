@@ -42,14 +42,8 @@ namespace GalriVo.Inverse
 
 		public GameObject SpawnAutoRecycledEffect(string effectName, Vector3 position, bool isLocal, Transform parent)
 		{
-			GameObject effect = null;
 			Stack<GameObject> pool;
-			// A pooled effect destroyed with its last parent is skipped.
-			while ((effect == null) && m_Pool.TryGetValue(effectName, out pool) && (pool.Count > 0))
-			{
-				effect = pool.Pop();
-			}
-
+			GameObject effect = (m_Pool.TryGetValue(effectName, out pool) && (pool.Count > 0)) ? pool.Pop() : null;
 			if (effect == null)
 			{
 				GameObject prefab = Resources.Load<GameObject>(effectName.StartsWith(PathConfig.GAMEPLAY_PREFABS_PATH) ? effectName : PathConfig.GAMEPLAY_PREFABS_PATH + effectName);
