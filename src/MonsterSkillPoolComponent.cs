@@ -4,17 +4,16 @@ using UnityEngine;
 namespace GalriVo.Inverse
 {
 	/// <summary>
-	/// A monster's skills, cast in turn at the heroes, one every SkillInterval seconds of play
-	/// once the monster has entered the scene.
+	/// A monster's skills, cast in turn at the heroes, one every MonsterInfo.SkillInterval seconds
+	/// of play once the monster has entered the scene.
 	/// </summary>
 	public class MonsterSkillPoolComponent : MonoBehaviour
 	{
-		public float SkillInterval = 3.0f;
-
 		private MonsterComponent m_Owner;
 		private List<CustomSkillComponent> m_SkillList = new List<CustomSkillComponent>();
 		private int m_NextSkillIndex;
 		private float m_ChargeTime;
+		private float m_SkillInterval;
 
 		public void SetupSkills(MonsterComponent owner, List<CustomSkillInfo> skillInfoList, float skillInterval)
 		{
@@ -25,7 +24,7 @@ namespace GalriVo.Inverse
 			m_SkillList.Clear();
 
 			m_Owner = owner;
-			SkillInterval = skillInterval;
+			m_SkillInterval = skillInterval;
 			foreach (CustomSkillInfo skillInfo in skillInfoList)
 			{
 				CustomSkillComponent skill = gameObject.AddComponent<CustomSkillComponent>();
@@ -45,7 +44,7 @@ namespace GalriVo.Inverse
 			}
 
 			m_ChargeTime += Time.deltaTime;
-			if (m_ChargeTime >= SkillInterval)
+			if (m_ChargeTime >= m_SkillInterval)
 			{
 				m_ChargeTime = 0.0f;
 				m_Owner.RunAnimation("Cast");
