@@ -1,4 +1,3 @@
-
 namespace GalriVo.Inverse
 {
 	public enum CharacterClassType
