@@ -403,19 +403,29 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal(new[] { ogre }, team.GetInactiveMonstersByCount(5));
 			ogre.gameObject.SetActive(true);
 
+			// The slime casts every 2 s, the ogre every 2.5 s (Club, Quake, Roar); an interrupt drops
+			// the charge.
 			GamePlaySettings.Instance.IsGameStarted = true;
+			EngineLoop.Run(1.5f);
 			int heroHP = HeroTeamComponent.Current.CurrentHP;
 			team.StopAllMonsterCurrentSkill();
 			Assert.True(Array.TrueForAll(ogre.GetCustomSkillArray(), skill => skill.PhaseSwitching));
 			Assert.Equal(new[] { "Interrupt" }, Fsm(a, "PlayAnimation").ReceivedEvents);
 			EngineLoop.Run(4.0f);
 			Assert.Equal(heroHP, HeroTeamComponent.Current.CurrentHP);
-			team.AllMonsterGetNextSkill(true);
+			team.AllMonsterGetNextSkill();
 			Assert.False(ogre.GetCustomSkillArray()[0].PhaseSwitching);
 			Assert.True(Fsm(a, "Monster").FsmVariables.GetFsmBool("IsGetNextSkill").Value);
 			Assert.False(Fsm(b, "Monster").FsmVariables.GetFsmBool("IsGetNextSkill").Value);
-			EngineLoop.Run(2.6f);
+			EngineLoop.Run(1.0f);
+			Assert.Equal(heroHP, HeroTeamComponent.Current.CurrentHP);
+			EngineLoop.Run(1.6f);
 			Assert.True(HeroTeamComponent.Current.CurrentHP < heroHP);
+			// Reset pools start again from their first skill: the ogre's Club, not Quake.
+			team.StopAllMonsterCurrentSkill();
+			team.AllMonsterGetNextSkill(true);
+			EngineLoop.Run(2.6f);
+			Assert.Null(GameObject.Find("Quake"));
 
 			team.ModifyMonsterHP(0, 50);
 			Assert.Equal(50, a.MaxHP);
