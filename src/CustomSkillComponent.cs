@@ -96,7 +96,7 @@ namespace GalriVo.Inverse
 
 		public void Cast()
 		{
-			if (PhaseSwitching || m_Owner.IsDead)
+			if (PhaseSwitching)
 			{
 				return;
 			}
