@@ -18,11 +18,6 @@ namespace GalriVo.Inverse
 		private bool m_HasEntered;
 		private bool m_HasExited;
 
-		public override bool IsValid
-		{
-			get { return null != m_MonsterInfo; }
-		}
-
 		/// <summary>
 		/// Set up, with its skeleton read.
 		/// </summary>
