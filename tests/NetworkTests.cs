@@ -78,7 +78,7 @@ namespace GalriVo.Inverse.Tests
 		{
 			ServerRepliedPacketGroup session = NetworkScene.Send(new RequestStaminaRecover(2));
 			Assert.Null(m_Server.Received[0]);
-			Assert.Equal(new[] { typeof(LoginPacket), typeof(BagInfoPacket), typeof(ReplyStoreList) }, session.Packets.ConvertAll(each => each.GetType()));
+			Assert.Equal(new[] { typeof(LoginPacket), typeof(BagInfoPacket), typeof(NotifyStaminaUpdatePacket), typeof(ReplyStoreList) }, session.Packets.ConvertAll(each => each.GetType()));
 			Assert.Equal(5, session.ReplyPacket<ReplyStoreList>().Data.StoreItemList.Count);
 			PlayerInfo player = PlayerSystem.Instance.PlayerInfo;
 			Assert.Equal(session.ReplyPacket<LoginPacket>().Data.SessionID, player.SessionID);
@@ -237,7 +237,7 @@ namespace GalriVo.Inverse.Tests
 			add("C", 50, true);
 			add("C", 50, true);
 			add("A", 60, true);
-			UIPopUpPageTask.AddTask(new UIPopUpPageTask("D", "OKPage", cover, 1, false, task => ran.Add("D")));
+			UIPopUpPageTask.AddTask(new UIPopUpPageTask("D", "OKPage", cover, 10, false, task => ran.Add("D")));
 			Assert.Equal(new[] { "A" }, ran);
 			UIUtility.ShowOKPage("other", "", null, Alert.MESSAGE_BOX_ALERT_GENERAL);
 			Assert.Equal("A", Assert.Single(cover.Pages).name);
