@@ -228,9 +228,11 @@ namespace GalriVo.Inverse
 
         public bool SetupHero(TeamInfo.MemberInfo memberInfo)
         {
-            // Skill components from an earlier setup are destroyed first, so calling this again on
-            // a reused slot does not stack duplicate skills on the GameObject.
+            // Skill components and cached stats from an earlier setup are dropped first, so calling
+            // this again on a reused slot neither stacks duplicate skills nor keeps the old stats.
             RemoveLegacySkill();
+            m_CachedBaseMaxHP = m_CachedEquippedMaxHP = m_CachedBaseMaxSkillPoint = m_CachedEquippedMaxSkillPoint = null;
+            m_CachedBaseAttack = m_CachedMaxAttack = m_CachedBaseDefense = m_CachedMaxDefense = m_CachedBaseAbilityPoint = m_CachedMaxAbilityPoint = m_CachedCriticalRate = m_CachedCriticalDamageTimes = null;
 
             if ((memberInfo != null) && (memberInfo.Info != null))
             {
