@@ -115,7 +115,7 @@ namespace GalriVo.Inverse
 
 				if (!string.IsNullOrEmpty(m_SkillInfo.Effect))
 				{
-					BattleEffectManager.Instance.SpawnAutoRecycledEffect(m_SkillInfo.Effect, Vector3.zero, true, target.GetEffectGroupTransform());
+					BattleEffectManager.Instance.SpawnAutoRecycledEffect(m_SkillInfo.Effect, Vector3.zero, true, target.transform);
 				}
 
 				if (isCritical && (SkillTypeObject == SkillType.NormalAttackSkill) && (m_Owner is HeroComponent))
