@@ -5,25 +5,25 @@ namespace GalriVo.Inverse
 {
 	/// <summary>
 	/// The battle's phase: the hero phase, while the heroes combine attacks, or the enemy phase.
+	/// It goes with its scene, and its listeners with it.
 	/// </summary>
-	public class PhaseManager
+	public class PhaseManager : MonoBehaviour
 	{
 		private static PhaseManager m_Instance;
 		public static PhaseManager Instance
 		{
 			get
 			{
-				if (null == m_Instance)
+				if (m_Instance == null)
 				{
-					m_Instance = new PhaseManager();
+					m_Instance = FindObjectOfType<PhaseManager>();
+					if (m_Instance == null)
+					{
+						m_Instance = new GameObject("PhaseManager").AddComponent<PhaseManager>();
+					}
 				}
 				return m_Instance;
 			}
-		}
-
-		static PhaseManager()
-		{
-			EngineLoop.OnReset += delegate { m_Instance = null; };
 		}
 
 		public bool IsHeroPhaseState { get; private set; }
