@@ -16,10 +16,16 @@ namespace GalriVo.Inverse
 		}
 
 		/// <summary>
-		/// Sets the image's sprite to the named one, then calls back with the image.
+		/// Sets the image's sprite to the named one, then calls back with the image. With no image
+		/// it does nothing.
 		/// </summary>
 		public void LoadImage(string imageName, Image image, Action<Image> onLoaded = null)
 		{
+			if (null == image)
+			{
+				return;
+			}
+
 			image.sprite = SpriteManager.Instance.GetSprite(imageName);
 			if (null != onLoaded)
 			{
