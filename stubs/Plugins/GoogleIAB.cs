@@ -13,16 +13,14 @@ public class GooglePurchase
 	{
 		this.productId = productId;
 		this.orderId = orderId;
-		purchaseToken = "token." + orderId;
 		originalJson = JsonConvert.SerializeObject(new Dictionary<string, object>
 		{
-			{ "orderId", orderId }, { "productId", productId }, { "purchaseState", 0 }, { "purchaseToken", purchaseToken },
+			{ "orderId", orderId }, { "productId", productId }, { "purchaseState", 0 }, { "purchaseToken", "token." + orderId },
 		});
 	}
 
 	public string orderId { get; private set; }
 	public string productId { get; private set; }
-	public string purchaseToken { get; private set; }
 	public string originalJson { get; private set; }
 }
 

@@ -49,18 +49,15 @@ namespace UnityEngine
 		}
 	}
 
+	// Particles are art: playing and stopping show nothing.
 	public sealed class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-
 		public void Play()
 		{
-			isPlaying = true;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
 		}
 	}
 
@@ -74,11 +71,10 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool isPlaying { get; private set; }
 
+		// Clips are placeholders: nothing is heard.
 		public void Play()
 		{
-			isPlaying = true;
 		}
 	}
 
