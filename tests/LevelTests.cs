@@ -228,6 +228,14 @@ namespace GalriVo.Inverse.Tests
 			EngineLoop.Run(0.2f);
 			Assert.Equal(5, ShownSectors().Count);
 			Assert.Equal(2, spawned[1].Count);
+
+			// The phase goes with the scene: the battle loaded again shows five sectors.
+			UnityEngine.SceneManagement.SceneManager.LoadScene("BattleScene");
+			BattleScene.Build();
+			BattleScene.SeatTeam();
+			EngineLoop.Step();
+			PhaseManager.Instance.ChangePhase(true);
+			Assert.Equal(5, System.Array.FindAll(WheelComponent.Current.Sectors, sector => sector.IsShown).Length);
 		}
 
 		[Fact]
@@ -305,6 +313,7 @@ namespace GalriVo.Inverse.Tests
 			// The cell no longer in use is taken for the next member.
 			Assert.Same(cell, team.CloneTeamMember(m_Heroes[2], 7));
 			Assert.Equal("Cela", clone.name);
+			Assert.Equal(580, clone.CurrentHP);
 			Assert.Equal(WheelPoint(7 * 36.0f), cell.transform.position);
 		}
 
@@ -384,11 +393,13 @@ namespace GalriVo.Inverse.Tests
 		}
 
 		[Fact]
-		public void EffectSpawnedUnderAHeroMovesOntoItsCell()
+		public void HealCastOnAnAllyMovesOntoItsCell()
 		{
-			Transform cell = m_Heroes[2].HandleHeroCellRotateComponentObject.transform;
-			GameObject effect = BattleEffectManager.Instance.SpawnAutoRecycledEffect("Heal", new Vector3(0.5f, 0.5f, 0.0f), true, m_Heroes[2].transform);
+			Transform cell = m_Heroes[1].HandleHeroCellRotateComponentObject.transform;
+			m_Heroes[1].OnHurt(600, false, null);
+			m_Heroes[2].TriggerActiveSkill(false);
 			EngineLoop.Step();
+			HeroRotateEffectComponent effect = cell.GetComponentInChildren<HeroRotateEffectComponent>();
 			Assert.Same(cell, effect.transform.parent);
 			Assert.Equal(Vector3.zero, effect.transform.localPosition);
 		}

@@ -261,7 +261,7 @@ namespace GalriVo.Inverse.Tests
 			page = StoreScene.Page();
 			UIPageManager.Instance.EnalbePageButtons(false);
 			Assert.True(EngineLoop.RunUntil(() => StoreSystem.InAPPPurchaseState.IDLE == store.IAPState, 2f));
-			Assert.True(page.GetComponentInChildren<Button>(true).enabled);
+			Assert.True(page.GetComponentInChildren<Button>(true).interactable);
 			Assert.Equal(100, BagSystem.Instance.Crystal);
 
 			page.OnOK();

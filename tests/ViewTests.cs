@@ -128,6 +128,11 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal("class_attack", Child<Image>(content, "Hero").sprite.name);
 			Assert.Equal("class_heal", Child<Image>(content, "NewOwner").sprite.name);
 			Assert.Equal("Move it?", Child<Text>(content, "Message").text);
+
+			// An unwired portrait is left alone; the new owner's is still shown.
+			BattleScene.Set(content, "m_HeroPortrait", null);
+			content.Init(tile, team.GetMemberInfoByMemberIndex(0), team.GetMemberInfoByMemberIndex(1));
+			Assert.Equal("class_defense", Child<Image>(content, "NewOwner").sprite.name);
 		}
 
 		[Fact]
