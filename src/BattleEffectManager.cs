@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,8 +6,8 @@ namespace GalriVo.Inverse
 {
 	/// <summary>
 	/// Spawns the battle's effects by name: the prefab of that name under the game play prefabs
-	/// when there is one, else a blank placeholder. Each goes back to a pool after
-	/// EffectLifeTime seconds and is reused by the next spawn of its name.
+	/// when there is one, else a blank placeholder. Each is destroyed after EffectLifeTime
+	/// seconds, so every spawn is a new effect whose own Start runs.
 	/// </summary>
 	public class BattleEffectManager : MonoBehaviour
 	{
@@ -38,17 +37,10 @@ namespace GalriVo.Inverse
 		[SerializeField]
 		private Transform m_WheelEffectRoot = null;
 
-		private Dictionary<string, Stack<GameObject>> m_Pool = new Dictionary<string, Stack<GameObject>>();
-
 		public GameObject SpawnAutoRecycledEffect(string effectName, Vector3 position, bool isLocal, Transform parent)
 		{
-			Stack<GameObject> pool;
-			GameObject effect = (m_Pool.TryGetValue(effectName, out pool) && (pool.Count > 0)) ? pool.Pop() : null;
-			if (effect == null)
-			{
-				GameObject prefab = Resources.Load<GameObject>(effectName.StartsWith(PathConfig.GAMEPLAY_PREFABS_PATH) ? effectName : PathConfig.GAMEPLAY_PREFABS_PATH + effectName);
-				effect = (null != prefab) ? Instantiate(prefab) : new GameObject(effectName);
-			}
+			GameObject prefab = Resources.Load<GameObject>(effectName.StartsWith(PathConfig.GAMEPLAY_PREFABS_PATH) ? effectName : PathConfig.GAMEPLAY_PREFABS_PATH + effectName);
+			GameObject effect = (null != prefab) ? Instantiate(prefab) : new GameObject(effectName);
 
 			effect.transform.SetParent(parent, false);
 			if (isLocal)
@@ -61,23 +53,17 @@ namespace GalriVo.Inverse
 			}
 			effect.SetActive(true);
 
-			StartCoroutine(Recycle(effectName, effect));
+			StartCoroutine(Recycle(effect));
 			return effect;
 		}
 
-		private IEnumerator Recycle(string effectName, GameObject effect)
+		private IEnumerator Recycle(GameObject effect)
 		{
 			yield return new WaitForSeconds(EffectLifeTime);
 
 			if (effect != null)
 			{
-				effect.SetActive(false);
-				effect.transform.SetParent(transform, false);
-				if (!m_Pool.ContainsKey(effectName))
-				{
-					m_Pool[effectName] = new Stack<GameObject>();
-				}
-				m_Pool[effectName].Push(effect);
+				Destroy(effect);
 			}
 		}
 

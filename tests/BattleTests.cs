@@ -480,16 +480,13 @@ namespace GalriVo.Inverse.Tests
 		}
 
 		[Fact]
-		public void EffectsAreSpawnedByNameAndRecycledAfterTheirLifeTime()
+		public void EffectsAreSpawnedByNameAndDestroyedAfterTheirLifeTime()
 		{
 			BattleEffectManager effects = BattleEffectManager.Instance;
 			GameObject hit = effects.SpawnAutoRecycledEffect("Hit", Vector3.one, true, m_Aria.transform);
 			Assert.Equal(Vector3.one, hit.transform.localPosition);
 			EngineLoop.Run(1.1f);
-			Assert.False(hit.activeSelf);
-			Assert.Same(hit, effects.SpawnAutoRecycledEffect("Hit", Vector3.zero, true, m_Borin.transform));
-			Assert.True(hit.activeSelf);
-			Assert.NotSame(hit, effects.SpawnAutoRecycledEffect("Hit", Vector3.zero, true, null));
+			Assert.True(hit == null);
 		}
 	}
 }

@@ -402,6 +402,15 @@ namespace GalriVo.Inverse.Tests
 			HeroRotateEffectComponent effect = cell.GetComponentInChildren<HeroRotateEffectComponent>();
 			Assert.Same(cell, effect.transform.parent);
 			Assert.Equal(Vector3.zero, effect.transform.localPosition);
+
+			// A later Heal, cast after the first one's life is over, ends on the cell too.
+			EngineLoop.Run(BattleEffectManager.Instance.EffectLifeTime + 0.1f);
+			m_Heroes[1].OnHurt(600, false, null);
+			m_Heroes[2].TriggerActiveSkill(false);
+			EngineLoop.Step();
+			effect = cell.GetComponentInChildren<HeroRotateEffectComponent>();
+			Assert.Same(cell, effect.transform.parent);
+			Assert.Equal(Vector3.zero, effect.transform.localPosition);
 		}
 	}
 }
