@@ -51,7 +51,6 @@ namespace GalriVo.Inverse
 			{
 				effect.transform.position = position;
 			}
-			effect.SetActive(true);
 
 			StartCoroutine(Recycle(effect));
 			return effect;
