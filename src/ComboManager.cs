@@ -131,9 +131,13 @@ namespace GalriVo.Inverse
 				}
 				if( !string.IsNullOrEmpty( GameConfig.Instance.Config.TeamAttackBonus[ mutual_attack_count ].Effect2 ) )
 				{
-					// One Effect2 is spawned on each command's triggerer, not once per team.
+					// One Effect2 is spawned on each command's living triggerer, not once per team.
 					for( int i = 0; i < m_TriggerCommandList.Count; ++i )
 					{
+						if( m_TriggerCommandList[i].Triggerer == null )
+						{
+							continue;
+						}
 						GameObject effect = BattleEffectManager.Instance.SpawnAutoRecycledEffect( GameConfig.Instance.Config.TeamAttackBonus[ mutual_attack_count ].Effect2, Vector3.zero, true, m_TriggerCommandList[i].Triggerer.GetEffectRotationGroupTransform() );
 						if( effect != null )
 						{

@@ -395,16 +395,18 @@ namespace GalriVo.Inverse
             }
         }
 
-        /// <summary>
-        /// m_ConditionalNormalSkillComponent is not destroyed here. Each successful SetupHero adds
-        /// another one, and only the newest stays referenced.
-        /// </summary>
         protected void RemoveLegacySkill()
         {
             if (m_NormalSkillComponent != null)
             {
                 Destroy(m_NormalSkillComponent);
                 m_NormalSkillComponent = null;
+            }
+
+            if (m_ConditionalNormalSkillComponent != null)
+            {
+                Destroy(m_ConditionalNormalSkillComponent);
+                m_ConditionalNormalSkillComponent = null;
             }
 
             if (m_LeaderSkillComponent != null)
@@ -479,8 +481,10 @@ namespace GalriVo.Inverse
         public void ResetData()
         {
             m_HPComponent.Initialize(GetCurrentMaxHP(), 0, GetCurrentMaxHP());
-            // m_SkillPointComponent is not null-checked here, unlike elsewhere in this class.
-            m_SkillPointComponent.Initialize(m_SkillPointComponent.Value, 0, GetCurrentMaxSkillPoint());
+            if (m_SkillPointComponent != null)
+            {
+                m_SkillPointComponent.Initialize(m_SkillPointComponent.Value, 0, GetCurrentMaxSkillPoint());
+            }
 
             UpdateHeroUI();
             if (ReviveEffect != null)
@@ -887,9 +891,12 @@ namespace GalriVo.Inverse
 
                     ++m_ActiveSkillCounter;
                 }
+                else
+                {
+                    return;
+                }
 
-                // This runs whenever the skill could be triggered, even if neither the main nor
-                // the fallback skill was cast.
+                // This runs only when the main or the fallback skill was cast.
                 if (shouldUseSkillPoint 
                     && ShowHeroCastEffect
                     && (m_ActiveSkillIconSprite != null))
@@ -936,7 +943,7 @@ namespace GalriVo.Inverse
 
         /// <summary>
         /// The interval wait also runs after the last cast, so the coroutine ends
-        /// ConditionalAttackInterval seconds later. Death during the loop does not stop it.
+        /// ConditionalAttackInterval seconds later. Death during the loop stops the casts.
         /// </summary>
         private IEnumerator TriggerConditionalAttackInternal(int count, bool isAddSkillPoint, float delayTime)
         {
@@ -945,7 +952,7 @@ namespace GalriVo.Inverse
                 yield return new WaitForSeconds(delayTime);
             }
 
-            for (int i = 0; i < count; ++i)
+            for (int i = 0; (i < count) && !IsDead; ++i)
             {
                 m_ConditionalNormalSkillComponent.Cast();
 
@@ -1224,8 +1231,10 @@ namespace GalriVo.Inverse
 
         public void MutualAttack(int count)
         {
-            // m_SkillPointComponent is not null-checked here.
-            m_SkillPointComponent.TeamAttackBonus(count);
+            if (m_SkillPointComponent != null)
+            {
+                m_SkillPointComponent.TeamAttackBonus(count);
+            }
         }
 
         public override CustomSkillComponent[] GetCustomSkillArray()

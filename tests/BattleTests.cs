@@ -81,6 +81,13 @@ namespace GalriVo.Inverse.Tests
 			m_Borin.ResetData();
 			Assert.Equal(900, m_Borin.CurrentHP);
 			Assert.Equal(6, Meter(m_Borin));
+
+			// A member with no class has no skill points, and is revived all the same.
+			HeroComponent classless = WheelComponent.Current.AddHeroCell(new TeamInfo.MemberInfo { Info = m_Borin.MemberInfo.Info, HP = 100, IconImageName = "hero_borin", HurtImageName = "hero_borin_hurt", ActiveSkillImageName = "skill_borin" }, false, 4).HeroCellComponent.HeroComponent;
+			classless.OnHurt(60, false, null);
+			classless.MutualAttack(3);
+			classless.ResetData();
+			Assert.Equal(100, classless.CurrentHP);
 		}
 
 		[Fact]
@@ -365,6 +372,15 @@ namespace GalriVo.Inverse.Tests
 			Assert.Equal(1.0f, combo.GetAttackRate(4));
 			Assert.Equal(1.2f, combo.GetComboData(5).AtkRate);
 			Assert.Equal("Combo3", combo.GetComboEffectName(100000));
+
+			// A command whose hero is gone is skipped, and the next batch still fires.
+			combo.AddTriggerCommand(m_Cela, Attack);
+			combo.AddTriggerCommand(null, Attack);
+			EngineLoop.Run(0.6f);
+			Assert.NotNull(m_Cela.transform.Find("EffectRotation/TeamAttackHit2"));
+			combo.AddTriggerCommand(m_Aria, Attack);
+			EngineLoop.Run(0.6f);
+			Assert.Equal(3 + 1, combo.CurrentComboCount);
 		}
 
 		[Fact]
