@@ -185,7 +185,7 @@ namespace GalriVo.Inverse
         void Init()
         {
             // A wave object and WaveComponent are made only when none is assigned. An assigned
-            // CurrentWave leaves m_WaveComponent null.
+            // CurrentWave gives its own WaveComponent, or is given one.
             if (null == CurrentWave)
             {
                 CurrentWave = new GameObject();
@@ -196,6 +196,14 @@ namespace GalriVo.Inverse
                     transform.SetParent(base.transform);
                     transform.localPosition = Vector3.zero;
                     transform.localScale = Vector3.one;
+                    m_WaveComponent = CurrentWave.AddComponent<WaveComponent>();
+                }
+            }
+            else if (null == m_WaveComponent)
+            {
+                m_WaveComponent = CurrentWave.GetComponent<WaveComponent>();
+                if (null == m_WaveComponent)
+                {
                     m_WaveComponent = CurrentWave.AddComponent<WaveComponent>();
                 }
             }

@@ -154,6 +154,16 @@ namespace GalriVo.Inverse.Tests
 			Assert.False(m_Level.SetupWave());
 			Assert.Equal(3, m_Level.CurrentWaveIndex);
 			Assert.Equal(new List<string> { "Ogre" }, MonsterNames());
+
+			// A wave object assigned before Awake sets up the waves as well.
+			GameObject assigned = new GameObject("AssignedLevel");
+			assigned.SetActive(false);
+			LevelComponent level = assigned.AddComponent<LevelComponent>();
+			level.CurrentWave = new GameObject("AssignedWave");
+			assigned.SetActive(true);
+			level.SetupLevel(LevelSystem.Instance.CurrentLevel);
+			Assert.True(level.SetupWave());
+			Assert.Equal(2, level.CurrentWave.transform.childCount);
 		}
 
 		[Fact]
