@@ -65,11 +65,13 @@ namespace GalriVo.Inverse
 						}
 					}
 					m_ProcessableList.Sort((lhs, rhs) => {
-						if (lhs.IsAlive && rhs.IsAlive)
+						IPacketProcessable lhsTarget = (IPacketProcessable) lhs.Target;
+						IPacketProcessable rhsTarget = (IPacketProcessable) rhs.Target;
+						if (lhsTarget != null && rhsTarget != null)
 						{
-							if (((IPacketProcessable) lhs.Target).Priority > ((IPacketProcessable) rhs.Target).Priority)
+							if (lhsTarget.Priority > rhsTarget.Priority)
 								return 1;
-							else if (((IPacketProcessable) lhs.Target).Priority < ((IPacketProcessable) rhs.Target).Priority)
+							else if (lhsTarget.Priority < rhsTarget.Priority)
 								return -1;
 						}
 						return 0;
@@ -103,19 +105,22 @@ namespace GalriVo.Inverse
 		private bool m_IsProcessing;
 		/// <summary>
 		/// Calls every live handler in priority order. Handlers collected mid-loop are skipped, not
-		/// removed.
+		/// removed. The loop runs over a copy, so handlers registered meanwhile wait for the next
+		/// call.
 		/// </summary>
 		public void Process(ServerRepliedPacketGroup packetGroup)
 		{
 			if(packetGroup != null && m_ProcessableList!=null)
 			{
 				m_IsProcessing = true;
+				List<WeakReference> processableList = new List<WeakReference>(m_ProcessableList);
 				
-				for(int i = 0; i < m_ProcessableList.Count; ++i)
+				for(int i = 0; i < processableList.Count; ++i)
 				{
-					if(m_ProcessableList[i].IsAlive)
+					IPacketProcessable processable = (IPacketProcessable) processableList[i].Target;
+					if(processable != null)
 					{
-						((IPacketProcessable) m_ProcessableList[i].Target).Process(packetGroup);
+						processable.Process(packetGroup);
 					}
 				}
 			}
