@@ -287,10 +287,11 @@ namespace GalriVo.Inverse
                 EquipPotrait.sprite = DefaultPotrait;
                 EquipType.sprite = DefaultType;
 
-                // The level text is written inside this check without its own null test, so this
-                // block needs m_EquipmentItemLevelText wired as well.
                 EquipName.text = SSLocalization.Instance.GetString("id_equipment_name_empty");
-                m_EquipmentItemLevelText.text = "0/0";
+                if (m_EquipmentItemLevelText != null)
+                {
+                    m_EquipmentItemLevelText.text = "0/0";
+                }
                 EquipMainHP.text = "0";
                 EquipMainAtk.text = "0";
                 EquipMainDef.text = "0";

@@ -43,14 +43,7 @@ namespace GalriVo.Inverse
 		{
 			base.Awake();
 
-			// Fetched now so that the controller's Start subscribes to the skeleton's events; a
-			// skeleton given later by SetupMonster is fetched there.
 			m_AnimationController = GetComponent<SpineAnimationController>();
-			SkeletonAnimation skeletonAnimation = GetComponent<SkeletonAnimation>();
-			if ((null != skeletonAnimation) && (null != skeletonAnimation.state))
-			{
-				m_AnimationController.ResetAnimation();
-			}
 		}
 
 		public void SetupMonster(MonsterInfo monsterInfo)

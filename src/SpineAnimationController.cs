@@ -164,9 +164,9 @@ namespace GalriVo.Inverse
 
         private void Start()
         {
-            // Reads the field directly, so events are subscribed only if SpineAnimation was
-            // already used before Start; otherwise no handlers are attached.
-            if (null != m_SpineAnimation)
+            // Reads the property, so the component and its animations are fetched here when
+            // nothing used SpineAnimation before Start.
+            if (null != SpineAnimation)
             {
                 m_SpineAnimation.state.Event += (AnimationState state, int trackIndex, Event e) =>
                 {

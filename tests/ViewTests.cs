@@ -258,6 +258,19 @@ namespace GalriVo.Inverse.Tests
 			EngineLoop.Run(0.7f);
 			Assert.Equal("idle", Animation(ogre));
 			Assert.True(ogre.SpineAnimation.state.GetCurrent(0).Loop);
+
+			// A controller whose skeleton nothing used before its Start hears the events as well.
+			GameObject bare = new GameObject("Bare");
+			SkeletonAnimation skeleton = bare.AddComponent<SkeletonAnimation>();
+			skeleton.skeletonDataAsset = new SkeletonDataAsset();
+			skeleton.skeletonDataAsset.skeletonJSON = Resources.Load<TextAsset>("Spine/ogre");
+			skeleton.Initialize(true);
+			SpineAnimationController controller = bare.AddComponent<SpineAnimationController>();
+			controller.ResetBoundingBoxHandler += () => events.Add("Bare");
+			EngineLoop.Step();
+			controller.PlayAnimation("Enter");
+			EngineLoop.Run(0.7f);
+			Assert.Equal("Bare", events[events.Count - 1]);
 		}
 
 		[Fact]
