@@ -81,7 +81,8 @@ namespace GalriVo.Inverse
 		}
 		
 		/// <summary>
-		/// While Process is iterating, removal is deferred so the indices in its loop stay valid.
+		/// While Process is iterating, removal waits for its end, so a handler removed meanwhile
+		/// still gets that group.
 		/// </summary>
 		public void Unregister(IPacketProcessable removeObject)
 		{
