@@ -414,8 +414,7 @@ namespace GalriVo.Inverse
                                 {
                                     if (itemContent.costType == (byte)ChargeType.IAP && itemContent.costProduct != null)
                                     {
-                                        string sku = string.Empty;
-                                        sku = itemContent.costProduct.android;
+                                        string sku = itemContent.costProduct.android;
 
                                         // IAP products are deduplicated by SKU. A repeated SKU
                                         // produces no product, so it is not listed twice.
@@ -671,8 +670,7 @@ namespace GalriVo.Inverse
                         info.description = skuInfo.description;
                         info.localizedDescription = skuInfo.description;
 
-						StoreIAPProduct tempProduct = m_IAPProducts[skuInfo.productId];
-                        tempProduct.IAPProductInfo = info;
+						m_IAPProducts[skuInfo.productId].IAPProductInfo = info;
 					}
 					else
 					{
@@ -988,11 +986,11 @@ namespace GalriVo.Inverse
                                 {
                                     for (int i = 0; i < storeBuyItem.Data.ConsumptiveItems.Count; ++i)
                                     {
-                                        var ticket = storeBuyItem.Data.ConsumptiveItems[i];
+                                        var consumptiveItem = storeBuyItem.Data.ConsumptiveItems[i];
                                         RewardItem rewardItem = new RewardItem();
-                                        rewardItem.type = ticket.Type;
-                                        rewardItem.id = ticket.ID;
-                                        rewardItem.qty = ticket.Qty;
+                                        rewardItem.type = consumptiveItem.Type;
+                                        rewardItem.id = consumptiveItem.ID;
+                                        rewardItem.qty = consumptiveItem.Qty;
                                         rewards.Add(rewardItem);
                                     }
                                 }
@@ -1089,10 +1087,10 @@ namespace GalriVo.Inverse
 						connection.UpdateRetryConnectionMessageHandler = delegate(int errorID, string errorMessage, ref ServerConnection.MessageBoxOption messageboxOption) {
                             messageboxOption.heading = string.Empty;
 						};
-						connection.ConnectionSucceededHandler = delegate(ServerRepliedPacketGroup packetGroup2) {
-							if (packetGroup2.Contains<ReplyStoreBuyItem>())
+						connection.ConnectionSucceededHandler = delegate(ServerRepliedPacketGroup packetGroup) {
+							if (packetGroup.Contains<ReplyStoreBuyItem>())
 							{
-								ReplyStoreBuyItem res = packetGroup2.ReplyPacket<ReplyStoreBuyItem>();
+								ReplyStoreBuyItem res = packetGroup.ReplyPacket<ReplyStoreBuyItem>();
                                 this.ShowPurchaseSucceededMessageBox(res, null);
 								if(product != null)
 								{
@@ -1187,7 +1185,7 @@ namespace GalriVo.Inverse
 						connection.UpdateRetryConnectionMessageHandler = delegate(int errorID, string errorMessage, ref ServerConnection.MessageBoxOption messageboxOption) {
                             messageboxOption.heading = string.Empty;
 						};
-						connection.ConnectionSucceededHandler = delegate(ServerRepliedPacketGroup packetGroup2) {
+						connection.ConnectionSucceededHandler = delegate(ServerRepliedPacketGroup packetGroup) {
 							// Each refill restores MaxStamina, so the amount shown is MaxStamina
 							// times quantity.
 							UIUtility.ShowOKPage("id_stamina_has_purchased_title",
@@ -1275,7 +1273,7 @@ namespace GalriVo.Inverse
                 {
                     messageboxOption.heading = string.Empty;
                 };
-                connection.ConnectionSucceededHandler = delegate(ServerRepliedPacketGroup packetGroup2)
+                connection.ConnectionSucceededHandler = delegate(ServerRepliedPacketGroup packetGroup)
                 {
                     // Shows CurrentBagCapacity as read when the reply arrives.
                     UIUtility.ShowOKPage("id_bag_increased_title", string.Format(SSLocalization.Instance.GetString("id_bag_increased_content"), BagSystem.Instance.CurrentBagCapacity), null, MessageBoxComponent.MessageAlertType.MESSAGE_BOX_ALERT_REWARD);
@@ -1315,7 +1313,7 @@ namespace GalriVo.Inverse
 			if(this.ShouldShowNotificationEffect)
 			{
 				//Update cache time
-                m_NextShownNotificationTime = ServerTimeSystem.CurrentServerTime.AddHours(24);
+                m_NextShownNotificationTime = ServerTimeSystem.CurrentServerTime.AddHours(m_NotificationCDTime);
 
                 // Saved with the default ToString format. Initialize reads it back through
                 // UIUtility.GetDateFromString.
