@@ -105,7 +105,7 @@ namespace GalriVo.Inverse
 					// Every hero in the batch receives the full batch size, including entries
 					// whose Triggerer is null.
 					command.Triggerer.MutualAttack( m_TriggerCommandList.Count );
-					m_TriggerHeroList.Add( command.Triggerer as CharacterComponent );
+					m_TriggerHeroList.Add( command.Triggerer );
 				}
 			}
 			if( HeroTriggerNormalAttackHandler != null )

@@ -163,16 +163,16 @@ namespace GalriVo.Inverse
         /// </summary>
         public int GetActiveMonsterCount()
         {
-            int alived = 0;
+            int activeCount = 0;
             for (int i = 0; i < MonsterList.Count; i++)
             {
                 if (null != this.MonsterList[i] && this.MonsterList[i].gameObject.activeInHierarchy)
                 {
-                    alived++;
+                    activeCount++;
                 }
             }
 
-            return alived;
+            return activeCount;
         }
 
         /// <summary>
@@ -383,10 +383,9 @@ namespace GalriVo.Inverse
         /// </summary>
         protected CharacterComponent GetFinalTargetedMonster(CharacterComponent target, out bool isForcedTarget)
         {
-            CharacterComponent finalTarget = target;
             isForcedTarget = false;
 
-            return finalTarget;
+            return target;
         }
         #endregion
 
@@ -437,7 +436,7 @@ namespace GalriVo.Inverse
                 CustomSkillComponent[] customSkills = monster.GetCustomSkillArray();
                 if (null != customSkills)
                 {
-                    // Disable all custom skills to prevent a skill continue playing which is created by XTween.
+                    // Disable all custom skills to prevent a skill continue playing which is created by iTween.
                     for (int i = 0; i < customSkills.Length; i++)
                     {
                         // AllMonsterGetNextSkill sets this back to false; the two calls must be

@@ -115,10 +115,10 @@ namespace GalriVo.Inverse
 		{
 			if(newPacketData != null && m_PacketList!=null)
 			{
-				IPacketReadable packetReadiable = null;
+				IPacketReadable registeredPacket = null;
 				// The first type registered for an ID wins. Later types with the same ID are
 				// silently ignored.
-				if (!m_PacketList.TryGetValue (newPacketData.PacketID (), out packetReadiable)) {
+				if (!m_PacketList.TryGetValue (newPacketData.PacketID (), out registeredPacket)) {
 					m_PacketList.Add(newPacketData.PacketID(), newPacketData);
 				}
 			}
