@@ -132,7 +132,7 @@ namespace GalriVo.Inverse.Tests
 			connection.ConnectionFailedHandler = (errorID, errorMessage) => failed = errorID.ToString();
 			Assert.True(EngineLoop.RunUntil(() => "-1" == failed));
 			Assert.Empty(Popups);
-			Assert.Equal("A new version of the game's content is out. The game will restart to fetch it.", ServerConnection.GetDefaultErrorMessageContent(6, "old"));
+			Assert.Equal("A new version of the game's content is out. The game will restart to fetch it.", ServerConnection.GetDefaultErrorMessageContent(ServerConnection.ERR_CONTENT_VERSION_OLD, "old"));
 			Assert.Equal("old", ServerConnection.GetDefaultErrorMessageContent(5, "old"));
 		}
 

@@ -242,9 +242,9 @@ namespace GalriVo.Inverse.Server
 		{
 			switch (item.type)
 			{
-			case 0:
-			case 1:
-			case 2:
+			case (int) GameCultivationDataManager.TYPE.CULTIVATION_NEW_HERO:
+			case (int) GameCultivationDataManager.TYPE.CULTIVATION_EQUIPMENT:
+			case (int) GameCultivationDataManager.TYPE.CULTIVATION_MATERIAL:
 				bought.ItemList.Add(new ItemSchema { ItemType = new[] { 28, 26, 25 }[item.type], ItemID = item.id, Count = (uint) item.qty });
 				break;
 			case 3:
